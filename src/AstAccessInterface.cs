@@ -1,0 +1,37 @@
+using Autodesk.AdvanceSteel.CADAccess;
+using Autodesk.AdvanceSteel.DotNetRoots.RebarSchedule;
+using Autodesk.AdvanceSteel.Modelling;
+using Autodesk.AdvanceSteel.Modelling.Mgd;
+using Autodesk.AdvanceSteel.Modelling.Mgd.Aec;
+using Autodesk.AdvanceSteel.CADAccess.Mgd;
+
+using System;
+using System.Collections.Generic;
+
+using static Autodesk.AdvanceSteel.AstBomReport.LogicGroup;
+using BomReportsData = System.Collections.Generic.List<Autodesk.AdvanceSteel.AstBomReport.BomReportData>;
+
+namespace Autodesk.AdvanceSteel.AstBomReport
+{
+  //NO-NLS-BEGIN
+	[System.Runtime.InteropServices.Guid("7576EECD-D7BB-45CA-B76F-93F584B93407")]
+	[System.Runtime.InteropServices.ComVisible(true)]
+
+	public interface AstAccessInterface
+	{
+		/// <summary>
+		/// This is a COM-visible interface with a fixed Guid. Reordering or changing these members
+		/// breaks clients that are already bound to it.
+		/// </summary>
+		int CreateBomAs(int nExtractKey, int lTemplate, eReportLocation dsnSource, string strDirectory, string strName, ref int lOper, string strReserved1, long lReserved1, long lReserved2);
+		/// <summary>
+		/// Unlike CreateBomAs, this method takes the extract key after the template location, and
+		/// its status comes back through the ref parameter.
+		/// </summary>
+		int DesignBomAs(int lTemplate, eReportLocation dsnSource, int nExtractKey, string strDirectory, string strName, ref int retCode);
+		int PreviewRdf(string strFileName);
+		DSCROOTSCOMLib.UpdReqDerivedObject UpdDerivedObject();
+		void DeleteDataSourceFile();
+	}
+  //NO-NLS-END
+}

@@ -1,0 +1,22 @@
+using System.Windows.Forms;
+using Autodesk.AdvanceSteel.Geometry;
+using Autodesk.AdvanceSteel.Modelling;
+using Autodesk.AdvanceSteel.ExternalItemManager;
+using DSCROOTSCOMLib;
+
+namespace Autodesk.AdvanceSteel.AstBomReport
+{
+  /// <summary>
+  /// wrapper for anchors log items
+  /// </summary>
+  public class BomLogicItemAnchorSite : BomLogicItemAnchor
+  {
+    /// <summary>
+    /// Constructore
+    /// </summary>
+    /// <param name="nType">logic item  type</param>
+    /// <param name="bomItem">bom item</param>
+    public BomLogicItemAnchorSite(Autodesk.AdvanceSteel.Modelling.LogicItemType nType, BomItem bomItem)
+      : base(nType, bomItem) { }
+  }
+}
