@@ -8,8 +8,6 @@ using Autodesk.AdvanceSteel.CADAccess.Mgd;
 using System;
 using System.Collections.Generic;
 
-using static Autodesk.AdvanceSteel.AstBomReport.LogicGroup;
-using BomReportsData = System.Collections.Generic.List<Autodesk.AdvanceSteel.AstBomReport.BomReportData>;
 
 namespace Autodesk.AdvanceSteel.AstBomReport
 {

@@ -12,35 +12,6 @@ using Autodesk.AdvanceSteel.DotNetRoots.FilerObjects ;
 
 namespace Autodesk.AdvanceSteel.AstBomReport
 {
-    public class TemplateMappingItem
-    {
-        private string m_RunName;
-        private string m_Kernel;//Properties Mapping
-        private string m_Values;
-
-        public TemplateMappingItem(string _RunName, string _Kernel,
-         string _Values)
-        {
-             m_RunName = _RunName;
-            m_Kernel = _Kernel;
-            m_Values = _Values;
-        }
-        public string RunName
-        {
-            get { return m_RunName; }
-        }
-
-        public string Kernel
-        {
-            get { return m_Kernel; }
-        }
-
-        public string Values
-        {
-            get { return m_Values; }
-        }
-    }
-
     public static class BomDbAccess
     {
         public static string[] SteelObjectNames = null;

@@ -11,7 +11,6 @@ using Autodesk.AdvanceSteel.DotNetRoots.GIWrapper;
 using Autodesk.AdvanceSteel.DotNetRoots.Units;
 using Autodesk.AdvanceSteel.DSTVCommands;
 using Autodesk.AdvanceSteel.Modelling;
-using Autodesk.AdvanceSteel.Settings;
 using DSCROOTSCOMLib;
 using static Autodesk.AdvanceSteel.Base.Route.RouteBaseExtenders;
 using Group = Autodesk.AdvanceSteel.AstDBLayer.Group;

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using Autodesk.AdvanceSteel.DocumentManagement;
 using Autodesk.AdvanceSteel.ExternalItemManager;
 using DSCROOTSCOMLib;
-using Autodesk.AdvanceSteel.ConstructionTypes;
+using DstvTemplate = Autodesk.AdvanceSteel.AstBomReport;
 
 namespace Autodesk.AdvanceSteel.AstBomReport
 {

@@ -1,4 +1,4 @@
-using Autodesk.AdvanceSteel.ConstructionTypes;
+using DstvTemplate = Autodesk.AdvanceSteel.AstBomReport;
 using Autodesk.AdvanceSteel.CADAccess;
 using Autodesk.AdvanceSteel.DatabaseServices;
 using Autodesk.AdvanceSteel.ExternalItemManager;

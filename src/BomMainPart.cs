@@ -428,7 +428,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                                 newPlate.NumP = Num;
                             }
                             // compound beams list
-                            bool addOverride = BomModelExtractRepr.IsItemPresent(eSteelObjects.kCompoundBeam) &&
+                            addOverride = BomModelExtractRepr.IsItemPresent(eSteelObjects.kCompoundBeam) &&
                                                BomModelExtractRepr.m_BomTemplateType == eTemplateType.kCompoundBeamsList 
                                                && !string.IsNullOrEmpty(newPlate.CompoundId);
                             // Plates are built when either plates or compound beams are requested,

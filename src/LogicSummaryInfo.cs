@@ -14,7 +14,6 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using AstDcReport;
 using DSCROOTSCOMLib;
-using ReportsData = System.Collections.Generic.List<Autodesk.AdvanceSteel.AstBomReport.BomReportData>;
 
 #endregion
 

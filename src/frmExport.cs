@@ -9,6 +9,7 @@ using System.Threading;
 using System.Globalization;
 using Autodesk.AdvanceSteel.ReportControls;
 using Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess;
+using TextBox = System.Windows.Forms.TextBox;
 namespace Autodesk.AdvanceSteel.AstBomReport
 {
     #region Public Class
