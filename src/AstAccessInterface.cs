@@ -1,9 +1,4 @@
-using Autodesk.AdvanceSteel.CADAccess;
-using Autodesk.AdvanceSteel.DotNetRoots.RebarSchedule;
 using Autodesk.AdvanceSteel.Modelling;
-using Autodesk.AdvanceSteel.Modelling.Mgd;
-using Autodesk.AdvanceSteel.Modelling.Mgd.Aec;
-using Autodesk.AdvanceSteel.CADAccess.Mgd;
 
 using System;
 using System.Collections.Generic;

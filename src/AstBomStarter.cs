@@ -1,8 +1,5 @@
-using Autodesk.AdvanceSteel.CADAccess;
 using Autodesk.AdvanceSteel.Modelling;
 using Autodesk.AdvanceSteel.DotNetRoots.Units;
-using Autodesk.AdvanceSteel.DotNetRoots.Session;
-using Autodesk.AdvanceSteel.Modelling.Mgd;
 
 using System;
 using System.Windows.Forms;

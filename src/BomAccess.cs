@@ -10,10 +10,7 @@ using System.Globalization;
 using Autodesk.AdvanceSteel.DotNetRoots.General;
 using Autodesk.AdvanceSteel.DotNetRoots.Units;
 using Autodesk.AdvanceSteel.ReportControls;
-using Autodesk.AdvanceSteel.Stateless;
-using Autodesk.AdvanceSteel.AstConsoleApp;
 
-using ASRepository;
 
 using TextBox = Autodesk.AdvanceSteel.ReportControls.TextBox;
 

@@ -1,5 +1,4 @@
 using System.Xml;
-using Autodesk.AdvanceSteel.Stateless;
 
 namespace Autodesk.AdvanceSteel.AstBomReport
 {

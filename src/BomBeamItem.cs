@@ -1,8 +1,5 @@
-using Autodesk.AdvanceSteel.ApplicationServices;
-using Autodesk.AdvanceSteel.CADAccess;
 using Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess;
 using Autodesk.AdvanceSteel.DotNetRoots.Units;
-using Autodesk.AdvanceSteel.Geometry;
 using Autodesk.AdvanceSteel.Modelling;
 using System;
 using System.Collections.Generic;

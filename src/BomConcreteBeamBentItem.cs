@@ -1,4 +1,3 @@
-using ASTRepr = Autodesk.AdvanceSteel.CADAccess;
 using AstDb = Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess.AstCrtlDb;
 using System.Xml;
 

@@ -1,5 +1,4 @@
 using System.Xml;
-using ASTRepr = Autodesk.AdvanceSteel.CADAccess;
 using AstDb = Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess.AstCrtlDb;
 
 namespace Autodesk.AdvanceSteel.AstBomReport

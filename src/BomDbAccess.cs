@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using DSCROOTSCOMLib;
 using Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess;
 using Autodesk.AdvanceSteel.AstBomReport.Properties;
-using Autodesk.AdvanceSteel.DotNetRoots.FilerObjects ;
 
 namespace Autodesk.AdvanceSteel.AstBomReport
 {

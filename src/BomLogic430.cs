@@ -1,20 +1,8 @@
 using System;
 using System.Xml;
-using Autodesk.AdvanceSteel.AstDBAccess;
-using Autodesk.AdvanceSteel.AstDBInterface;
-using Autodesk.AdvanceSteel.AstDBLayer;
-using Autodesk.AdvanceSteel.Base;
-using Autodesk.AdvanceSteel.CADaccess;
-using Autodesk.AdvanceSteel.DotNetRoots.Attributes;
-using Autodesk.AdvanceSteel.DotNetRoots.Elements.Settings;
-using Autodesk.AdvanceSteel.DotNetRoots.GIWrapper;
 using Autodesk.AdvanceSteel.DotNetRoots.Units;
-using Autodesk.AdvanceSteel.DSTVCommands;
 using Autodesk.AdvanceSteel.Modelling;
 using DSCROOTSCOMLib;
-using static Autodesk.AdvanceSteel.Base.Route.RouteBaseExtenders;
-using Group = Autodesk.AdvanceSteel.AstDBLayer.Group;
-using Item = Autodesk.AdvanceSteel.AstDBLayer.Item;
 
 namespace Autodesk.AdvanceSteel.AstBomReport;
 

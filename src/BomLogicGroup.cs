@@ -2,13 +2,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
-using ASBomReport;
 using System.Reflection;
 
 using StdStringArray = System.Collections.ArrayList;
 using StdStringList = System.Collections.ArrayList;
 using Autodesk.AdvanceSteel.DotNetRoots.Units;
-using Autodesk.AdvanceSteel.ASBomReport;
 using Autodesk.AdvanceSteel.AstBomReport.Properties;
 
 

@@ -1,5 +1,4 @@
 using System;
-using MyComponents.authorSettings;
 using System.Collections.Generic;
 using System.Xml;
 using DSCROOTSCOMLib;

@@ -1,12 +1,8 @@
 using Autodesk.AdvanceSteel.Modelling;
-using Autodesk.AdvanceSteel.CADAccess;
-using Autodesk.AdvanceSteel.Geometry;
 using System;
 using System.Collections.Generic;
 using System.Xml;
 using System.Windows.Forms;
-using Autodesk.AdvanceSteel.DocumentManagement;
-using Autodesk.AdvanceSteel.ExternalItemManager;
 using DSCROOTSCOMLib;
 using DstvTemplate = Autodesk.AdvanceSteel.AstBomReport;
 

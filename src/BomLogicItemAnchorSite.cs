@@ -1,7 +1,5 @@
 using System.Windows.Forms;
-using Autodesk.AdvanceSteel.Geometry;
 using Autodesk.AdvanceSteel.Modelling;
-using Autodesk.AdvanceSteel.ExternalItemManager;
 using DSCROOTSCOMLib;
 
 namespace Autodesk.AdvanceSteel.AstBomReport

@@ -1,10 +1,6 @@
 using Autodesk.AdvanceSteel.Modelling;
-using Autodesk.AdvanceSteel.CADAccess;
-using Autodesk.AdvanceSteel.Geometry;
 using System;
 using System.Windows.Forms;
-using Autodesk.AdvanceSteel.ConstructionTypes;
-using Autodesk.AdvanceSteel.ExternalItemManager;
 using DSCROOTSCOMLib;
 
 namespace Autodesk.AdvanceSteel.AstBomReport

@@ -1,8 +1,4 @@
 using DstvTemplate = Autodesk.AdvanceSteel.AstBomReport;
-using Autodesk.AdvanceSteel.CADAccess;
-using Autodesk.AdvanceSteel.DatabaseServices;
-using Autodesk.AdvanceSteel.ExternalItemManager;
-using Autodesk.AdvanceSteel.Geometry;
 using Autodesk.AdvanceSteel.Modelling;
 using DSCROOTSCOMLib;
 using System;

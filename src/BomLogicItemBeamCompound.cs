@@ -1,6 +1,3 @@
-using Autodesk.AdvanceSteel.ConstructionTypes;
-using Autodesk.AdvanceSteel.CADAccess;
-using Autodesk.AdvanceSteel.Geometry;
 using Autodesk.AdvanceSteel.Modelling;
 using System.Xml;
 using System.Windows.Forms;

@@ -9,6 +9,14 @@ namespace Autodesk.AdvanceSteel.AstBomReport
     /// </summary>
     public class BomMainPart
     {
+        /// <summary>
+        /// Values of the extract's displayRestriction (1 hides the main part but keeps it).
+        /// </summary>
+        public static class eDisplayRestriction
+        {
+            public const int IsConnected = 2;
+        }
+
         public string BasePart;
         public string BasePartName;
         public string BasePartType;

@@ -14,7 +14,6 @@ using System.Threading;
 
 using Autodesk.AdvanceSteel.DotNetRoots.Units;
 using Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess;
-using Autodesk.AdvanceSteel.DotNetRoots.LocaleID;
 using Autodesk.AdvanceSteel.ASSettings;
 
 using DSCROOTSCOMLib;

@@ -1,7 +1,3 @@
-using Autodesk.AdvanceSteel.CADAccess;
-using Autodesk.AdvanceSteel.ConstructionHelper;
-using Autodesk.AdvanceSteel.DotNetRoots.ASExpression;
-using Autodesk.AdvanceSteel.DotNetRoots.Graphics;
 using Autodesk.AdvanceSteel.DotNetRoots.Units;
 
 namespace Autodesk.AdvanceSteel.AstBomReport

@@ -4,15 +4,10 @@ using System.Collections.Generic;
 using System.Data;
 using System.Xml;
 using System.Windows.Forms;
-using ASCompleteInterop;
 using Autodesk.AdvanceSteel.DotNetRoots;
-using Autodesk.AdvanceSteel.DotNetRoots.Units.GlobalUnitValues;
-using DSCOMLib;
-using Autodesk.AdvanceSteel.DotNetRoots.Settings;
 using Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess;
 
 using System.IO;
-using _ASConst = Autodesk.AdvanceSteel.DotNetRoots.AstConstants.AstConstants;
 
 namespace Autodesk.AdvanceSteel.AstBomReport
 {

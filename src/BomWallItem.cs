@@ -1,5 +1,3 @@
-using Autodesk.AdvanceSteel.DotNetRoots.Units.GlobalUnitValues;
-using ASCompleteInterop;
 using System.Xml;
 
 namespace Autodesk.AdvanceSteel.AstBomReport

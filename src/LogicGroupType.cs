@@ -1,5 +1,4 @@
 using Autodesk.AdvanceSteel.Modelling;
-using Autodesk.AdvanceSteel.CADAccess;
 
 namespace Autodesk.AdvanceSteel.AstBomReport
 {

@@ -1,13 +1,7 @@
 #region Usings
 
-using Autodesk.AdvanceSteel.ConstructionDocumentation;
-using Autodesk.AdvanceSteel.CADAccess;
-using Autodesk.AdvanceSteel.DotNetRoots.Session;
 using Autodesk.AdvanceSteel.DotNetRoots.Units;
 using Autodesk.AdvanceSteel.Modelling;
-using Autodesk.AdvanceSteel.Modelling.Mgd;
-using Autodesk.AdvanceSteel.Modelling.Mgd.Aec;
-using Autodesk.AdvanceSteel.CADAccess.Mgd;
 using Microsoft.Win32;
 using System.Collections.Generic;
 using System.Windows.Forms;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.AdvanceSteel.Modelling;
-using Autodesk.AdvanceSteel.CADAccess;
 
 namespace Autodesk.AdvanceSteel.AstBomReport
 {
