@@ -4,4 +4,4 @@ set -e
 cd "$(dirname "$0")"
 dotnet build example/Example.csproj -nologo -v q
 dotnet build tests/Tests.csproj -nologo -v q
-MONO_IOMAP=all xvfb-run -a mono "$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/bin/Debug/net48/Tests.dll "$@"
+MONO_IOMAP=all xvfb-run -a mono "$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/bin/Debug/net48/Tests.dll -noshadow "$@"

@@ -1168,7 +1168,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
 
     public static bool isTemplateStructured()
     {
-      if (m_BomTemplateType == eTemplateType.kNormal || m_BomTemplateType == eTemplateType.kStructuredList || m_BomTemplateType == eTemplateType.kMainPartsList)
+      if (m_BomTemplateType == eTemplateType.kStructuredList || m_BomTemplateType == eTemplateType.kMainPartsList)
       {
         return true;
       }

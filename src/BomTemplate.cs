@@ -477,8 +477,9 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                     XSLextractPath = modelExtractPath;
                 }
 
-                // Released whether or not the transform succeeded.
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(xslUtils);
+                // Released whether or not the transform succeeded; only a COM object has a count.
+                if (System.Runtime.InteropServices.Marshal.IsComObject(xslUtils))
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(xslUtils);
             }
 
             return XSLextractPath;
