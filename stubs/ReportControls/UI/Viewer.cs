@@ -122,6 +122,7 @@ namespace Autodesk.AdvanceSteel.ReportControls
         {
             Graphics g = e.Graphics;
             g.Clear(ReportViewer.BackColor);
+            base.OnPaint(e);
             int count = PageCount;
             if (count == 0)
             {
