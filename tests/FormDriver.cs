@@ -11,16 +11,28 @@ static class FormDriver
 {
     public static void When<T>(Action<T> act) where T : Form
     {
+        When(form => form is T, form => act((T)form));
+    }
+
+    /// <summary>Acts once a form that matches is shown (Mono shows common dialogs and message boxes as forms).</summary>
+    public static void When(Func<Form, bool> match, Action<Form> act)
+    {
         var timer = new Timer { Interval = 50 };
         timer.Tick += (sender, e) =>
         {
-            T form = Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible);
+            Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && match(f));
             if (form == null)
                 return;
             timer.Dispose();
             act(form);
         };
         timer.Start();
+    }
+
+    /// <summary>Answers the next message box with the button of that text.</summary>
+    public static void Answer(string button)
+    {
+        When(f => f.GetType().Name == "MessageBoxForm", box => box.Controls.OfType<Button>().First(b => b.Text == button).PerformClick());
     }
 
     /// <summary>A member the form keeps to itself (its controls, menu items, state).</summary>

@@ -28,7 +28,8 @@ static class TestModel
         Directory.CreateDirectory(Path.Combine(dir, "Model", "BOM"));
         File.WriteAllText(Path.Combine(dir, "Model.dwg"), "");
         File.WriteAllText(Path.Combine(dir, "Model", "Extracts", "DetailDwgExtract.xml"), extractXml);
-        BomDbAccess.Init(Path.Combine(dir, "Model.dwg"));
+        // The model file as the host names it, so that the plug-in keeps this project store open.
+        BomDbAccess.Init(dir + "\\Model.dwg");
         return dir;
     }
 

@@ -18,25 +18,10 @@ public class ViewerTests
         Assembly("Frame B", MainPart("20", "B1", 3, Beam("21", "IPE200", 4000, 89.6))));
     static readonly string[] Rows = { "HEA200\t2", "IPE200\t3" };
 
-    /// <summary>Acts once a form that matches is shown (Mono shows common dialogs and message boxes as forms).</summary>
-    static void When(Func<Form, bool> match, Action<Form> act)
-    {
-        var timer = new Timer { Interval = 50 };
-        timer.Tick += (s, e) =>
-        {
-            Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && match(f));
-            if (form == null)
-                return;
-            timer.Dispose();
-            act(form);
-        };
-        timer.Start();
-    }
-
     /// <summary>The user types the path into the next file dialog and confirms it.</summary>
     static void ChooseFile(string path)
     {
-        When(f => f.GetType().Name == "DialogForm", f =>
+        FormDriver.When(f => f.GetType().Name == "DialogForm", f =>
         {
             var dialog = FormDriver.Field<FileDialog>(f, "owner");
             FormDriver.Field<ComboBox>(dialog, "fileNameComboBox").Text = path;
@@ -97,7 +82,7 @@ public class ViewerTests
         AsAccess access = CreateInViewer("Viewer J3", viewer =>
         {
             shown = Lines(viewer.GetReportDoc);
-            When(f => f.GetType().Name == "MessageBoxForm", box => box.Controls.OfType<Button>().First(b => b.Text == "Yes").PerformClick());
+            FormDriver.Answer("Yes");
             ChooseFile(saved);
             viewer.Close();
         });
