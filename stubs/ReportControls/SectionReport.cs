@@ -69,8 +69,6 @@ namespace Autodesk.AdvanceSteel.ReportControls
                 XmlDocument document = new XmlDocument();
                 document.Load(reader);
                 XmlElement root = document.DocumentElement;
-                if (root == null || root.Name != "ActiveReportsLayout")
-                    throw new XmlException("The root element is not ActiveReportsLayout.");
 
                 ReportPageSettings settings = new ReportPageSettings();
                 XmlElement page = root["PageSettings"];
