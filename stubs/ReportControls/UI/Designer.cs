@@ -40,7 +40,8 @@ namespace Autodesk.AdvanceSteel.ReportControls
     /// Shows the report's sections as bands, each with a title strip, and their controls as
     /// rectangles with their text. A click selects a band or a control and puts it in the
     /// property grid; a double click edits a field's or label's text in place; a right click
-    /// raises DesignerMouseDown and ContextMenuOpen.
+    /// raises DesignerMouseDown and ContextMenuOpen. With the report tabs shown, the Preview tab
+    /// (while EnablePreview is on) runs the layout on its data source and shows the pages.
     /// </summary>
     public class Designer : ScrollableControl
     {
@@ -56,6 +57,9 @@ namespace Autodesk.AdvanceSteel.ReportControls
         // after their section, so a search from the end finds the topmost item.
         private readonly List<KeyValuePair<Rectangle, object>> items = new List<KeyValuePair<Rectangle, object>>();
         private System.Windows.Forms.TextBox editor;
+        private readonly TabControl tabs = new TabControl { Dock = DockStyle.Bottom, Height = 22 };
+        private readonly Viewer preview = new Viewer { Dock = DockStyle.Fill, Visible = false };
+        private bool enablePreview;
 
         public Designer()
         {
@@ -63,6 +67,11 @@ namespace Autodesk.AdvanceSteel.ReportControls
             AutoScroll = true;
             BackColor = SystemColors.AppWorkspace;
             Report = new SectionReport();
+            tabs.TabPages.Add("Designer");
+            tabs.TabPages.Add("Preview");
+            tabs.SelectedIndexChanged += (sender, e) => ShowPreview(tabs.SelectedIndex == 1);
+            Controls.Add(preview);
+            Controls.Add(tabs);
         }
 
         public event EventHandler DesignerLoad;
@@ -75,12 +84,27 @@ namespace Autodesk.AdvanceSteel.ReportControls
         public SectionReport Report { get; private set; }
         public bool IsDirty { get; set; }
         public Toolbox Toolbox { get; set; }
-        public bool EnablePreview { get; set; }
+        /// <summary>Off returns to the layout; the Preview tab then runs the report again on the
+        /// data source it has by then.</summary>
+        public bool EnablePreview
+        {
+            get { return enablePreview; }
+            set
+            {
+                enablePreview = value;
+                ShowPreview(tabs.SelectedIndex == 1);
+            }
+        }
+
         public bool EnableScripting { get; set; }
         public bool DrawGrid { get; set; }
         public bool LockControls { get; set; }
         public bool ShowDataSourceIcon { get; set; }
-        public bool ReportTabsVisible { get; set; }
+        public bool ReportTabsVisible
+        {
+            get { return tabs.Visible; }
+            set { tabs.Visible = value; }
+        }
 
         /// <summary>The selected sections and controls.</summary>
         public List<object> Selection { get; } = new List<object>();
@@ -319,6 +343,23 @@ namespace Autodesk.AdvanceSteel.ReportControls
                         g.DrawRectangle(Pens.Blue, r.X - 1, r.Y - 1, r.Width + 2, r.Height + 2);
                 }
             }
+        }
+
+        /// <summary>The preview shows the pages of a run on the data source; without one, or with
+        /// the preview off, the layout shows.</summary>
+        private void ShowPreview(bool show)
+        {
+            show = show && enablePreview && Report.DataSource != null;
+            if (show)
+            {
+                EndEdit();
+                Report.Run(false);
+                preview.Document = Report.Document;
+                preview.Invalidate();
+            }
+            preview.Visible = show;
+            if (!show && tabs.SelectedIndex == 1)
+                tabs.SelectedIndex = 0;
         }
 
         private void RaiseDesignerLoad()
