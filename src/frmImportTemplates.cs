@@ -216,8 +216,8 @@ namespace Autodesk.AdvanceSteel.AstBomReport
 					}
 					else if (localBehaviour == eBehaviour.kOverwriteOld)
 					{
-						//Typename, category and type are already done.
-						BomDbAccess.SaveTemplate(location, xml, category, (string)TemplatesList.Items[idx], idTemplate, language, version, reserved);
+						//Typename, category and type are already done: the template keeps its report type.
+						BomDbAccess.SaveTemplate(location, xml, BomDbAccess.getTypeOfTemplate(location, idTemplate).id, (string)TemplatesList.Items[idx], idTemplate, language, version, reserved);
 					}
 				}
 			}
