@@ -1,0 +1,135 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Autodesk.AdvanceSteel.AstBomReport;
+using Xunit;
+using static DesignerTests;
+using static TestModel;
+using TextBox = System.Windows.Forms.TextBox;
+
+/// <summary>The designer's template library commands: copy, rename, delete (D9-D11), import and export (D12, D13).</summary>
+public class TemplateLibraryTests
+{
+    static readonly string Frames = Extract(Assembly("Frame A", MainPart("10", "C1", 2, Beam("11", "HEA200", 3000, 126.9))));
+
+    /// <summary>Types the path into the toolkit's file dialog and confirms it.</summary>
+    static void ChooseFile(string path)
+    {
+        WhenShown("DialogForm", d =>
+        {
+            FileDialog dialog = FormDriver.Field<FileDialog>(d, "owner");
+            FormDriver.Field<ComboBox>(dialog, "fileNameComboBox").Text = path;
+            FormDriver.Field<Button>(dialog, "openSaveButton").PerformClick();
+        });
+    }
+
+    static string[] Names(TreeView tree, eReportLocation location)
+    {
+        return Level(tree.Nodes[(int)location], 3).Select(n => n.Text).ToArray();
+    }
+
+    [Fact]
+    public void CopyRenameAndDeleteChangeTheStores()
+    {
+        string dir = NewModel(Frames);
+        string[] afterCopy = null, afterRename = null, afterDelete = null;
+        string copyType = null;
+        FormDriver.When<frmCloneTemplate>(d =>
+        {
+            FormDriver.Field<TextBox>(d, "txtName").Text = "Hall parts";
+            FormDriver.Field<RadioButton>(d, "radioProject").Checked = true;
+            FormDriver.Field<Button>(d, "btnOk").PerformClick();
+            FormDriver.When<frmRenameTemplate>(r =>
+            {
+                FormDriver.Field<TextBox>(r, "txtName").Text = "Hall parts 2";
+                FormDriver.Field<Button>(r, "btnOk").PerformClick();
+            });
+        });
+        Design(dir, 1, f =>
+        {
+            TreeView tree = Tree(f);
+            Click(f, "copyToolStripMenuItem");
+            afterCopy = Names(tree, eReportLocation.kProject);
+            copyType = BomDbAccess.getTypeOfTemplate(eReportLocation.kProject, int.Parse(tree.SelectedNode.Name)).Name;
+            Click(f, "renameToolStripMenuItem");
+            afterRename = Names(tree, eReportLocation.kProject);
+            Answer(DialogResult.Yes);
+            Click(f, "deleteToolStripMenuItem");
+            afterDelete = Names(tree, eReportLocation.kProject);
+            f.Close();
+        }, eReportLocation.kAdvance);
+        Assert.Equal(new[] { "Hall parts" }, afterCopy);
+        Assert.Equal("Parts list", copyType);
+        Assert.Equal(new[] { "Hall parts 2" }, afterRename);
+        Assert.Empty(afterDelete);
+        Assert.Equal(-1, BomDbAccess.templateNameExists(eReportLocation.kProject, "Hall parts 2"));
+    }
+
+    [Fact]
+    public void ExportedTemplateIsImportedBackAfterItsDeletion()
+    {
+        string dir = NewModel(Frames);
+        int key = List("Round trip list");
+        string file = Path.Combine(dir, "templates.xml");
+        string[] imported = null;
+        FormDriver.When<frmExportTemplates>(d =>
+        {
+            TreeView list = FormDriver.Field<TreeView>(d, "ReportList");
+            list.SelectedNode = Level(list.Nodes[(int)eReportLocation.kUser], 3).Single(n => n.Text == "Round trip list");
+            FormDriver.Field<Button>(d, "btnLeft").PerformClick();
+            ChooseFile(file);
+            FormDriver.Field<Button>(d, "btnOk").PerformClick();
+        });
+        Design(dir, key, f =>
+        {
+            Click(f, "exportToolStripMenuItem");
+            Answer(DialogResult.Yes);
+            Click(f, "deleteToolStripMenuItem");
+            ChooseFile(file);
+            FormDriver.When<frmImportTemplates>(d => FormDriver.Field<Button>(d, "btnOk").PerformClick());
+            Click(f, "importToolStripMenuItem");
+            imported = Names(Tree(f), eReportLocation.kUser);
+            f.Close();
+        });
+        Assert.Contains("Round trip list", imported);
+        int back = BomDbAccess.templateNameExists(eReportLocation.kUser, "Round trip list");
+        Assert.Equal("IQuantity", Stored(back).SelectSingleNode("//Control[@Name='txt1']/@DataField").Value);
+    }
+
+    [Fact]
+    public void ImportNameClashesAreSkippedOverwrittenOrSavedUnderANewName()
+    {
+        string dir = NewModel(Frames);
+        BomDbAccess.CreateReportType(eReportLocation.kUser, 0, "Clash others", 1);
+        int type = BomDbAccess.CreateReportType(eReportLocation.kUser, 0, "Clash lists", 1);
+        string Old(string field) => Layout((int)eTemplateType.kStructuredList, 1, "DETAIL", field);
+        int[] keys = new[] { "Clash skip", "Clash over", "Clash new" }.Select(name => BomDbAccess.SaveTemplate(eReportLocation.kUser, Old("IName"), type, name, -1, 0, "", "")).ToArray();
+        string file = Path.Combine(dir, "clashes.xml");
+        File.WriteAllText(file, "<Export Type=\"Autodesk\"><Templates>" + string.Concat(new[] { "Clash skip", "Clash over", "Clash new" }.Select(name =>
+            "<Template name=\"" + name + "\" type=\"" + type + "\" typeName=\"Clash lists\" Category=\"1\">" + Old("IWeight") + "</Template>")) + "</Templates></Export>");
+        FormDriver.When<frmQuestion1>(skip =>
+        {
+            FormDriver.Field<Button>(skip, "btnSkip").PerformClick();
+            FormDriver.When<frmQuestion1>(over =>
+            {
+                FormDriver.Field<Button>(over, "btnOverwrite").PerformClick();
+                FormDriver.When<frmQuestion1>(rename =>
+                {
+                    FormDriver.Field<TextBox>(rename, "txtName").Text = "Clash renamed";
+                    FormDriver.Field<Button>(rename, "btnCreateNew").PerformClick();
+                });
+            });
+        });
+        Design(dir, keys[0], f =>
+        {
+            ChooseFile(file);
+            FormDriver.When<frmImportTemplates>(d => FormDriver.Field<Button>(d, "btnOk").PerformClick());
+            Click(f, "importToolStripMenuItem");
+            f.Close();
+        });
+        string Field(int key) => Stored(key).SelectSingleNode("//Control/@DataField").Value;
+        Assert.Equal(new[] { "IName", "IWeight", "IName" }, keys.Select(Field).ToArray());
+        Assert.Equal("Clash lists", BomDbAccess.getTypeOfTemplate(eReportLocation.kUser, keys[1]).Name);
+        Assert.Equal("IWeight", Field(BomDbAccess.templateNameExists(eReportLocation.kUser, "Clash renamed")));
+    }
+}
