@@ -135,7 +135,7 @@ public class DesignerTests
             f.Close();
         });
         Assert.Equal(new[] { "Standard templates", "User templates", "Project templates" }, roots);
-        Assert.Equal(new[] { "Structured list", "Parts list" }, advanceTemplates);
+        Assert.Equal(new[] { "Structured list", "Parts list", "DStV list" }, advanceTemplates);
         Assert.Equal(new[] { "PageHeader", "Detail", "ReportFooter", "PageFooter" }, sections);
         Assert.Equal(BomUtils.GetProcessXMLFullPath(), source.FileURL);
         Assert.Equal("ExampleModel.dwg", ProcessedData().SelectSingleNode("//report/header/File").InnerText);
