@@ -82,27 +82,6 @@ public class DesignerTests
         return nodes;
     }
 
-    /// <summary>Plays the user at a dialog of the toolkit itself (message boxes, file dialogs), known by its type name.</summary>
-    internal static void WhenShown(string typeName, Action<Form> act)
-    {
-        FormDriver.When<Form>(form =>
-        {
-            if (form.GetType().Name == typeName)
-                act(form);
-            else
-                WhenShown(typeName, act);
-        });
-    }
-
-    internal static void Answer(DialogResult answer, Action<string> text = null)
-    {
-        WhenShown("MessageBoxForm", box =>
-        {
-            text?.Invoke(FormDriver.Field<string>(box, "msgbox_text"));
-            box.DialogResult = answer;
-        });
-    }
-
     /// <summary>The stored QuickDoc flag and help text.</summary>
     static string Properties(int key)
     {
@@ -172,7 +151,7 @@ public class DesignerTests
             Click(f, "mnusaveToolStripMenuItem");
             Pick(f, "txt2");
             EditProperty(f, "Text", "Count");
-            Answer(DialogResult.Yes);
+            FormDriver.Answer(DialogResult.Yes);
             f.Close();
         });
         XmlDocument stored = Stored(key);
@@ -317,7 +296,7 @@ public class DesignerTests
             Menu(f, null, 0);
             changed = FormDriver.Field<bool>(f, "m_bTemplateWasChanged");
             if (changed)
-                Answer(DialogResult.No);
+                FormDriver.Answer(DialogResult.No);
             f.Close();
         }, eReportLocation.kDatabase);
         Assert.False(changed);
@@ -332,7 +311,7 @@ public class DesignerTests
         Design(dir, key, f =>
         {
             ((Autodesk.AdvanceSteel.ReportControls.TextBox)Designer(f).Report.Sections[0].Controls[0]).Text = new string('x', 5 * 60 * 1024);
-            Answer(DialogResult.OK, text => message = text);
+            FormDriver.Answer(DialogResult.OK, text => message = text);
             Click(f, "saveToolStripMenuItem");
             f.Close();
         });

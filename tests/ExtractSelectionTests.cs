@@ -47,7 +47,7 @@ public class ExtractSelectionTests
                 string file = Path.GetTempFileName();
                 new TextExport().Export(viewer.GetReportDoc, file);
                 shown(File.ReadAllLines(file));
-                FormDriver.Answer("No");
+                FormDriver.Answer(DialogResult.No);
                 viewer.Close();
             });
         int commCode = 1001;
@@ -93,9 +93,9 @@ public class ExtractSelectionTests
     public void WithoutExtractsTheUserIsToldSo()
     {
         string dir = ModelWithExtracts();
-        bool told = false;
-        FormDriver.When(f => f.GetType().Name == "MessageBoxForm", box => { told = true; box.Controls.OfType<Button>().Single().PerformClick(); });
+        string told = null;
+        FormDriver.Answer(DialogResult.OK, text => told = text);
         Assert.Equal(0, DesignThenGenerate(dir, null));
-        Assert.True(told);
+        Assert.Equal(AstCrtlDb.Instance.readGUI_PRP(27021), told);
     }
 }

@@ -29,10 +29,25 @@ static class FormDriver
         timer.Start();
     }
 
-    /// <summary>Answers the next message box with the button of that text.</summary>
-    public static void Answer(string button)
+    /// <summary>Answers the next message box; text, when given, receives its message.</summary>
+    public static void Answer(DialogResult answer, Action<string> text = null)
     {
-        When(f => f.GetType().Name == "MessageBoxForm", box => box.Controls.OfType<Button>().First(b => b.Text == button).PerformClick());
+        When(f => f.GetType().Name == "MessageBoxForm", box =>
+        {
+            text?.Invoke(Field<string>(box, "msgbox_text"));
+            box.DialogResult = answer;
+        });
+    }
+
+    /// <summary>Types the path into the next file dialog and confirms it.</summary>
+    public static void ChooseFile(string path)
+    {
+        When(f => f.GetType().Name == "DialogForm", f =>
+        {
+            var dialog = Field<FileDialog>(f, "owner");
+            Field<ComboBox>(dialog, "fileNameComboBox").Text = path;
+            Field<Button>(dialog, "openSaveButton").PerformClick();
+        });
     }
 
     /// <summary>A member the form keeps to itself (its controls, menu items, state).</summary>

@@ -12,20 +12,25 @@ public class TemplateLibraryTests
 {
     static readonly string Frames = Extract(Assembly("Frame A", MainPart("10", "C1", 2, Beam("11", "HEA200", 3000, 126.9))));
 
-    /// <summary>Types the path into the toolkit's file dialog and confirms it.</summary>
-    static void ChooseFile(string path)
-    {
-        WhenShown("DialogForm", d =>
-        {
-            FileDialog dialog = FormDriver.Field<FileDialog>(d, "owner");
-            FormDriver.Field<ComboBox>(dialog, "fileNameComboBox").Text = path;
-            FormDriver.Field<Button>(dialog, "openSaveButton").PerformClick();
-        });
-    }
-
     static string[] Names(TreeView tree, eReportLocation location)
     {
         return Level(tree.Nodes[(int)location], 3).Select(n => n.Text).ToArray();
+    }
+
+    /// <summary>In the export dialog, the user moves these user templates to the export list and writes the file.</summary>
+    static void ExportWhenShown(string file, params string[] names)
+    {
+        FormDriver.When<frmExportTemplates>(d =>
+        {
+            TreeView list = FormDriver.Field<TreeView>(d, "ReportList");
+            foreach (string name in names)
+            {
+                list.SelectedNode = Level(list.Nodes[(int)eReportLocation.kUser], 3).Single(n => n.Text == name);
+                FormDriver.Field<Button>(d, "btnLeft").PerformClick();
+            }
+            FormDriver.ChooseFile(file);
+            FormDriver.Field<Button>(d, "btnOk").PerformClick();
+        });
     }
 
     [Fact]
@@ -53,7 +58,7 @@ public class TemplateLibraryTests
             copyType = BomDbAccess.getTypeOfTemplate(eReportLocation.kProject, int.Parse(tree.SelectedNode.Name)).Name;
             Click(f, "renameToolStripMenuItem");
             afterRename = Names(tree, eReportLocation.kProject);
-            Answer(DialogResult.Yes);
+            FormDriver.Answer(DialogResult.Yes);
             Click(f, "deleteToolStripMenuItem");
             afterDelete = Names(tree, eReportLocation.kProject);
             f.Close();
@@ -72,20 +77,13 @@ public class TemplateLibraryTests
         int key = List("Round trip list");
         string file = Path.Combine(dir, "templates.xml");
         string[] imported = null;
-        FormDriver.When<frmExportTemplates>(d =>
-        {
-            TreeView list = FormDriver.Field<TreeView>(d, "ReportList");
-            list.SelectedNode = Level(list.Nodes[(int)eReportLocation.kUser], 3).Single(n => n.Text == "Round trip list");
-            FormDriver.Field<Button>(d, "btnLeft").PerformClick();
-            ChooseFile(file);
-            FormDriver.Field<Button>(d, "btnOk").PerformClick();
-        });
+        ExportWhenShown(file, "Round trip list");
         Design(dir, key, f =>
         {
             Click(f, "exportToolStripMenuItem");
-            Answer(DialogResult.Yes);
+            FormDriver.Answer(DialogResult.Yes);
             Click(f, "deleteToolStripMenuItem");
-            ChooseFile(file);
+            FormDriver.ChooseFile(file);
             FormDriver.When<frmImportTemplates>(d => FormDriver.Field<Button>(d, "btnOk").PerformClick());
             Click(f, "importToolStripMenuItem");
             imported = Names(Tree(f), eReportLocation.kUser);
@@ -103,10 +101,13 @@ public class TemplateLibraryTests
         BomDbAccess.CreateReportType(eReportLocation.kUser, 0, "Clash others", 1);
         int type = BomDbAccess.CreateReportType(eReportLocation.kUser, 0, "Clash lists", 1);
         string Old(string field) => Layout((int)eTemplateType.kStructuredList, 1, "DETAIL", field);
-        int[] keys = new[] { "Clash skip", "Clash over", "Clash new" }.Select(name => BomDbAccess.SaveTemplate(eReportLocation.kUser, Old("IName"), type, name, -1, 0, "", "")).ToArray();
+        string[] names = { "Clash skip", "Clash over", "Clash new" };
+        int[] keys = names.Select(name => BomDbAccess.SaveTemplate(eReportLocation.kUser, Old("IWeight"), type, name, -1, 0, "", "")).ToArray();
         string file = Path.Combine(dir, "clashes.xml");
-        File.WriteAllText(file, "<Export Type=\"Autodesk\"><Templates>" + string.Concat(new[] { "Clash skip", "Clash over", "Clash new" }.Select(name =>
-            "<Template name=\"" + name + "\" type=\"" + type + "\" typeName=\"Clash lists\" Category=\"1\">" + Old("IWeight") + "</Template>")) + "</Templates></Export>");
+        ExportWhenShown(file, names);
+        Design(dir, keys[0], f => { Click(f, "exportToolStripMenuItem"); f.Close(); });
+        for (int i = 0; i < keys.Length; i++)
+            BomDbAccess.SaveTemplate(eReportLocation.kUser, Old("IName"), type, names[i], keys[i], 0, "", "");
         FormDriver.When<frmQuestion1>(skip =>
         {
             FormDriver.Field<Button>(skip, "btnSkip").PerformClick();
@@ -122,7 +123,7 @@ public class TemplateLibraryTests
         });
         Design(dir, keys[0], f =>
         {
-            ChooseFile(file);
+            FormDriver.ChooseFile(file);
             FormDriver.When<frmImportTemplates>(d => FormDriver.Field<Button>(d, "btnOk").PerformClick());
             Click(f, "importToolStripMenuItem");
             f.Close();

@@ -18,17 +18,6 @@ public class ViewerTests
         Assembly("Frame B", MainPart("20", "B1", 3, Beam("21", "IPE200", 4000, 89.6))));
     static readonly string[] Rows = { "HEA200\t2", "IPE200\t3" };
 
-    /// <summary>The user types the path into the next file dialog and confirms it.</summary>
-    static void ChooseFile(string path)
-    {
-        FormDriver.When(f => f.GetType().Name == "DialogForm", f =>
-        {
-            var dialog = FormDriver.Field<FileDialog>(f, "owner");
-            FormDriver.Field<ComboBox>(dialog, "fileNameComboBox").Text = path;
-            FormDriver.Field<Button>(dialog, "openSaveButton").PerformClick();
-        });
-    }
-
     static void Click(Form form, string item)
     {
         FormDriver.Field<ToolStripButton>(form, item).PerformClick();
@@ -82,8 +71,8 @@ public class ViewerTests
         AsAccess access = CreateInViewer("Viewer J3", viewer =>
         {
             shown = Lines(viewer.GetReportDoc);
-            FormDriver.Answer("Yes");
-            ChooseFile(saved);
+            FormDriver.Answer(DialogResult.Yes);
+            FormDriver.ChooseFile(saved);
             viewer.Close();
         });
         Assert.Equal(Rows, shown);
@@ -108,7 +97,7 @@ public class ViewerTests
         string title = null;
         CreateInViewer("Viewer V1", viewer =>
         {
-            ChooseFile(saved);
+            FormDriver.ChooseFile(saved);
             Click(viewer, "toolStripButtonSave");
             title = viewer.Text;
             viewer.Close();
@@ -129,7 +118,7 @@ public class ViewerTests
         bool canExport = false;
         Preview(Path.Combine(Path.GetTempPath(), "missing.rdf"), viewer =>
         {
-            ChooseFile(report);
+            FormDriver.ChooseFile(report);
             Click(viewer, "toolStripButtonOpen");
             shown = Lines(viewer.GetReportDoc);
             canExport = FormDriver.Field<ToolStripButton>(viewer, "toolStripExport").Enabled;
@@ -145,7 +134,7 @@ public class ViewerTests
         {
             FormDriver.Field<ComboBox>(dialog, "cboExportFormat").SelectedIndex = format;
             options?.Invoke(FormDriver.Field<PropertyGrid>(dialog, "pgOptions").SelectedObject);
-            ChooseFile(path);
+            FormDriver.ChooseFile(path);
             FormDriver.Field<Button>(dialog, "btnOK").PerformClick();
         });
         Click(viewer, "toolStripExport");
@@ -208,7 +197,7 @@ public class ViewerTests
         {
             text = FormDriver.Field<RichTextBox>(viewer, "richTextBox1").Text;
             report = viewer.viewer1.Visible;
-            ChooseFile(copy);
+            FormDriver.ChooseFile(copy);
             Click(viewer, "toolStripButtonSave");
         });
         Assert.Equal("ST\n  C1\nEN", text);
