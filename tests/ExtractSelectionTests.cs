@@ -68,11 +68,11 @@ public class ExtractSelectionTests
         string[] shown = null;
         int result = DesignThenGenerate(dir, form =>
         {
-            FormDriver.Field<TreeView>(form, "treeView1").SelectedNode = Node(form, "HEA100.xml");
+            FormDriver.Field<TreeView>(form, "treeView1").SelectedNode = Node(form, "IPE300.xml");
             FormDriver.Field<Button>(form, "btnOk").PerformClick();
         }, lines => shown = lines);
         Assert.Equal(1, result);
-        Assert.Equal(new[] { "HEA100" }, shown);
+        Assert.Equal(new[] { "IPE300" }, shown);
     }
 
     [Fact]
