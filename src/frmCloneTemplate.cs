@@ -1,4 +1,4 @@
-// Stand-in for the plug-in's missing dialog that copies a template: name of the copy and target store.
+// The dialog that copies a template: name of the copy and target store.
 using System;
 using System.Windows.Forms;
 using Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess;

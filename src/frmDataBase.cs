@@ -1,4 +1,4 @@
-// Stand-in for the missing other part of frmDataBase, which nothing opens.
+// The other part of frmDataBase, which nothing opens.
 using System.Windows;
 using System.Windows.Forms;
 

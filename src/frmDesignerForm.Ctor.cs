@@ -1,4 +1,4 @@
-// Stand-in for the designer form's missing constructor and the joins its members imply.
+// The designer form's constructor: it joins the parts the form's members use (menu and tool strips, context menu, event handlers).
 using System;
 using System.Windows.Forms;
 

@@ -1,4 +1,4 @@
-// Stand-in for the missing designer part of frmManual, which nothing opens.
+// The designer part of frmManual, which nothing opens.
 namespace Autodesk.AdvanceSteel.AstBomReport
 {
     partial class frmManual

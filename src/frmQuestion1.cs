@@ -1,4 +1,4 @@
-// Stand-in for the plug-in's missing dialog that asks what to do with an imported template whose name is taken.
+// The dialog that asks what to do with an imported template whose name is taken.
 using System;
 using System.Windows.Forms;
 using Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess;

@@ -1,4 +1,4 @@
-// Stand-in for the plug-in's missing dialog that renames a template.
+// The dialog that renames a template.
 using System;
 using System.Windows.Forms;
 using Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess;

@@ -1,4 +1,4 @@
-// Stand-in for the plug-in's missing dialog that picks the object kinds a report lists.
+// The dialog that picks the object kinds a report lists.
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

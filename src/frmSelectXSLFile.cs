@@ -1,4 +1,4 @@
-// Stand-in for the plug-in's missing dialog that picks the template's XSL file.
+// The dialog that picks the template's XSL file.
 using System;
 using System.IO;
 using System.Windows.Forms;

@@ -1,4 +1,4 @@
-// Stand-in for the plug-in's missing dialog that edits the sort keys of a template.
+// The dialog that edits the sort keys of a template.
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

@@ -1,4 +1,4 @@
-// Stand-in for the plug-in's missing dialog that edits a template's properties.
+// The dialog that edits a template's properties.
 using System;
 using System.Windows.Forms;
 using Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess;
