@@ -50,44 +50,43 @@ namespace Autodesk.AdvanceSteel.AstBomReport
         }
 
         /// <summary>
-        /// Write Dstv extract report: a main part writes H (and N), any other part W, N and A.
+        /// Write Dstv extract report with the beam tag slots.
         /// </summary>
         public override void writeDstv(ref string writer, BomLogicAttributeSet parentAttrs, ref BomUnits bomUnits, ref BomDstvTemplate _dstvTemplate)
         {
-            BomLogicAttributeSet thisAttrs = new BomLogicAttributeSet(parentAttrs);
-            fillAttributes(ref thisAttrs, ref bomUnits);
-            GenericString allTokens;
-            thisAttrs.FillTokens(out allTokens);
-
-            if (m_myItem.IsMainPart && !isFromImmaterialMainpart())
-            {
-                writeDstvLine(ref writer, "H", eDstvTemplatePart.kDstvTagH_Beam, thisAttrs, ref allTokens, _dstvTemplate);
-                if (!String.IsNullOrEmpty(m_myItem.NCFile))
-                    writeDstvLine(ref writer, "N", eDstvTemplatePart.kDstvTagN_Beam, thisAttrs, ref allTokens, _dstvTemplate);
-            }
-            else
-            {
-                writeDstvLine(ref writer, "W", eDstvTemplatePart.kDstvTagW_Beam, thisAttrs, ref allTokens, _dstvTemplate);
-                if (!String.IsNullOrEmpty(m_myItem.NCFile))
-                    writeDstvLine(ref writer, "N", eDstvTemplatePart.kDstvTagN_Beam, thisAttrs, ref allTokens, _dstvTemplate);
-                writeDstvLine(ref writer, "A", eDstvTemplatePart.kDstvTagA_Beam, thisAttrs, ref allTokens, _dstvTemplate);
-            }
-
-            BomUpdReqUsedObjDataTracker.addTokensFromItem(m_myItem, thisAttrs.EvaluatedDstvTokens);
+            writeDstvLines(this, ref writer, parentAttrs, ref bomUnits, _dstvTemplate,
+                eDstvTemplatePart.kDstvTagH_Beam, eDstvTemplatePart.kDstvTagW_Beam, eDstvTemplatePart.kDstvTagA_Beam);
         }
 
         /// <summary>
-        /// Appends one DSTV line: a newline, its letter, then each tag value after the separator.
+        /// Writes the DSTV lines of a part: a main part writes H (and N), any other part W, N and A.
+        /// Each line is its letter, then each tag value of its slot after the separator.
         /// </summary>
-        private static void writeDstvLine(ref string writer, string letter, eDstvTemplatePart part, BomLogicAttributeSet attrs, ref GenericString allTokens, BomDstvTemplate _dstvTemplate)
+        internal static void writeDstvLines(BomLogicItem item, ref string writer, BomLogicAttributeSet parentAttrs, ref BomUnits bomUnits, BomDstvTemplate _dstvTemplate,
+            eDstvTemplatePart h, eDstvTemplatePart w, eDstvTemplatePart a)
         {
-            DstvTag[] tags = _dstvTemplate.getDstvTagAt(part);
-            writer += "\n" + letter;
-            for (int i = 0; i < tags.Length; i++)
+            BomLogicAttributeSet thisAttrs = new BomLogicAttributeSet(parentAttrs);
+            item.fillAttributes(ref thisAttrs, ref bomUnits);
+            GenericString allTokens;
+            thisAttrs.FillTokens(out allTokens);
+
+            bool isMainPart = item.m_myItem.IsMainPart && !item.isFromImmaterialMainpart();
+            string letters = isMainPart ? "HN" : "WNA";
+            foreach (char letter in letters)
             {
-                string evalString = attrs.EvaluateDstvTagItem(ref allTokens, ref tags[i], _dstvTemplate.PutSpaceForEmptyValues);
-                writer += _dstvTemplate.Separator + evalString;
+                if (letter == 'N' && String.IsNullOrEmpty(item.m_myItem.NCFile))
+                    continue;
+                eDstvTemplatePart part = letter == 'H' ? h : letter == 'W' ? w : letter == 'A' ? a : eDstvTemplatePart.kDstvTagN_Beam;
+                DstvTag[] tags = _dstvTemplate.getDstvTagAt(part);
+                writer += "\n" + letter;
+                for (int i = 0; i < tags.Length; i++)
+                {
+                    string evalString = thisAttrs.EvaluateDstvTagItem(ref allTokens, ref tags[i], _dstvTemplate.PutSpaceForEmptyValues);
+                    writer += _dstvTemplate.Separator + evalString;
+                }
             }
+
+            BomUpdReqUsedObjDataTracker.addTokensFromItem(item.m_myItem, thisAttrs.EvaluatedDstvTokens);
         }
 
         /// <summary>

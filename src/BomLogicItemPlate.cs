@@ -36,44 +36,12 @@ namespace Autodesk.AdvanceSteel.AstBomReport
         }
 
         /// <summary>
-        /// Write Dstv extract report: a main part writes H (and N), any other part W, N and A.
+        /// Write Dstv extract report with the plate tag slots.
         /// </summary>
         public override void writeDstv(ref string writer, BomLogicAttributeSet parentAttrs, ref BomUnits bomUnits, ref BomDstvTemplate _dstvTemplate)
         {
-            BomLogicAttributeSet thisAttrs = new BomLogicAttributeSet(parentAttrs);
-            fillAttributes(ref thisAttrs, ref bomUnits);
-            GenericString allTokens;
-            thisAttrs.FillTokens(out allTokens);
-
-            if (m_myItem.IsMainPart && !isFromImmaterialMainpart())
-            {
-                writeDstvLine(ref writer, "H", eDstvTemplatePart.kDstvTagH_Plate, thisAttrs, ref allTokens, _dstvTemplate);
-                if (!String.IsNullOrEmpty(m_myItem.NCFile))
-                    writeDstvLine(ref writer, "N", eDstvTemplatePart.kDstvTagN_Beam, thisAttrs, ref allTokens, _dstvTemplate);
-            }
-            else
-            {
-                writeDstvLine(ref writer, "W", eDstvTemplatePart.kDstvTagW_Plate, thisAttrs, ref allTokens, _dstvTemplate);
-                if (!String.IsNullOrEmpty(m_myItem.NCFile))
-                    writeDstvLine(ref writer, "N", eDstvTemplatePart.kDstvTagN_Beam, thisAttrs, ref allTokens, _dstvTemplate);
-                writeDstvLine(ref writer, "A", eDstvTemplatePart.kDstvTagA_Plate, thisAttrs, ref allTokens, _dstvTemplate);
-            }
-
-            BomUpdReqUsedObjDataTracker.addTokensFromItem(m_myItem, thisAttrs.EvaluatedDstvTokens);
-        }
-
-        /// <summary>
-        /// Appends one DSTV line: a newline, its letter, then each tag value after the separator.
-        /// </summary>
-        private static void writeDstvLine(ref string writer, string letter, eDstvTemplatePart part, BomLogicAttributeSet attrs, ref GenericString allTokens, BomDstvTemplate _dstvTemplate)
-        {
-            DstvTag[] tags = _dstvTemplate.getDstvTagAt(part);
-            writer += "\n" + letter;
-            for (int i = 0; i < tags.Length; i++)
-            {
-                string evalString = attrs.EvaluateDstvTagItem(ref allTokens, ref tags[i], _dstvTemplate.PutSpaceForEmptyValues);
-                writer += _dstvTemplate.Separator + evalString;
-            }
+            BomLogicItemBeam.writeDstvLines(this, ref writer, parentAttrs, ref bomUnits, _dstvTemplate,
+                eDstvTemplatePart.kDstvTagH_Plate, eDstvTemplatePart.kDstvTagW_Plate, eDstvTemplatePart.kDstvTagA_Plate);
         }
 
         /// <summary>
