@@ -91,10 +91,12 @@ public class DstvTests
         string dir = NewModel(File.ReadAllText(BomDbAccess.saveExtractExample()));
         string[] BoltRecords(int exploded) => Records(dir, DstvCopy("Exploded " + exploded,
             definition => definition.Replace("<Exploded>0<", "<Exploded>" + exploded + "<"))).Where(l => l.StartsWith("S;")).ToArray();
-        Assert.Equal(new[] { "S;M16x50;EN 14399-4;HV;16;50;10.9;64" }, BoltRecords(0));
+        // The pattern's 8 bolts times its explicit quantity 1, in a main part of quantity 1.
+        Assert.Equal(new[] { "S;M16x50;EN 14399-4;HV;16;50;10.9;8" }, BoltRecords(0));
         // As mapping items: a bolt set without mappings keeps its first component.
-        Assert.Equal(new[] { "S;Bolt M16x50;EN 14399-4;;16;50;10.9;64" }, BoltRecords(1));
-        Assert.Equal(new[] { "S;Bolt M16x50;EN 14399-4;;16;50;10.9;64", "S;Nut M16;EN 14399-4;;16;;10;64", "S;Washer 17;EN 14399-6;;16;;HV;128" }, BoltRecords(2));
+        Assert.Equal(new[] { "S;Bolt M16x50;EN 14399-4;;16;50;10.9;8" }, BoltRecords(1));
+        // The set's two equal washers are one component of quantity 2.
+        Assert.Equal(new[] { "S;Bolt M16x50;EN 14399-4;;16;50;10.9;8", "S;Nut M16;EN 14399-4;;16;;10;8", "S;Washer 17;EN 14399-6;;16;;HV;16" }, BoltRecords(2));
     }
 
     [Fact]

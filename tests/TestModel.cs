@@ -18,6 +18,9 @@ static class TestModel
     {
         Directory.CreateDirectory(DataFolder);
         Environment.SetEnvironmentVariable("BOM_HOST_DATA", DataFolder);
+        // The plug-in writes its example extract to the temp folder only when no copy is there:
+        // an earlier run's copy goes, so the tests run on the one this build ships.
+        File.Delete(Path.Combine(Path.GetTempPath(), "ExtractExample.xml"));
     }
 
     /// <summary>A model folder: Model.dwg beside Model\Extracts\DetailDwgExtract.xml and Model\BOM.</summary>
