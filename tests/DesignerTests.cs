@@ -197,6 +197,28 @@ public class DesignerTests
     }
 
     [Fact]
+    public void FieldContentOfAPartsListChoosesAnItemTokenThatTheOutputShows()
+    {
+        string dir = NewModel(Frames);
+        int key = SaveTemplate("D3 parts list", Layout((int)eTemplateType.kNormal, Beams, "DETAIL", "IName"));
+        FormDriver.When<frmFieldContent>(d =>
+        {
+            FormDriver.Field<ListBox>(d, "TokenList").SelectedItem = "Main part mark (item)";
+            FormDriver.Field<Button>(d, "btnOK").PerformClick();
+        });
+        Design(dir, key, f =>
+        {
+            Pick(f, "txt0");
+            Menu(f, "FieldContent");
+            Click(f, "saveToolStripMenuItem");
+            f.Close();
+        });
+        int operation = (int)eOperation.kTxt;
+        new AsAccess(false, true).CreateBomAs(-1, key, User, dir, "Model.dwg", ref operation, "", 0, 0);
+        Assert.Equal(new[] { "C1" }, File.ReadAllLines(Path.Combine(dir, "Model", "BOM", "TextExport_" + key + "_1.txt")));
+    }
+
+    [Fact]
     public void ContentsXslAndUnitsChangeTheReportType()
     {
         string dir = NewModel(Frames);
