@@ -97,6 +97,22 @@ public class DesignerTests
         return doc;
     }
 
+    /// <summary>Generates the template's output as the host asks for it; returns the file written.</summary>
+    static string Generate(string dir, int key, eOperation operation)
+    {
+        string rdf = Path.Combine(dir, "next.rdf");
+        int code = (int)operation;
+        new AsAccess(false, true).CreateBomAs(-1, key, User, dir, "Model.dwg", ref code, rdf, 0, 0);
+        return operation == eOperation.kRdf ? rdf : Path.Combine(dir, "Model", "BOM", "TextExport_" + key + "_1.txt");
+    }
+
+    static XmlDocument Pages(string dir, int key)
+    {
+        var doc = new XmlDocument();
+        doc.Load(Generate(dir, key, eOperation.kRdf));
+        return doc;
+    }
+
     [Fact]
     public void TreeListsTheStoresAndATemplatePreviewsOnTheExampleExtract()
     {
@@ -138,7 +154,6 @@ public class DesignerTests
         {
             Menu(f, null, 0);
             Menu(f, null, 2);
-            Click(f, "pageSetupToolStripMenuItem");
             Pick(f, "txt0");
             Menu(f, "Copy");
             Menu(f, "Paste");
@@ -213,9 +228,7 @@ public class DesignerTests
             Click(f, "saveToolStripMenuItem");
             f.Close();
         });
-        int operation = (int)eOperation.kTxt;
-        new AsAccess(false, true).CreateBomAs(-1, key, User, dir, "Model.dwg", ref operation, "", 0, 0);
-        Assert.Equal(new[] { "C1" }, File.ReadAllLines(Path.Combine(dir, "Model", "BOM", "TextExport_" + key + "_1.txt")));
+        Assert.Equal(new[] { "C1" }, File.ReadAllLines(Generate(dir, key, eOperation.kTxt)));
     }
 
     [Fact]
@@ -252,6 +265,80 @@ public class DesignerTests
         Assert.Equal((Beams | Plates).ToString(), reportType["VisibleItems"].InnerText);
         Assert.Equal("parts.xsl", reportType["XSL"].InnerText);
         Assert.EndsWith("1", reportType["UnitLength"].Attributes["prec"].Value);
+    }
+
+    [Fact]
+    public void PageSetupIsSavedAndSizesTheNextRunsPagesAndCancelChangesNothing()
+    {
+        string dir = NewModel(Frames);
+        int key = List("Page setup list");
+        Design(dir, key, f =>
+        {
+            FormDriver.When(d => d.Text == "Page setup", d =>
+            {
+                FormDriver.Control<NumericUpDown>(d, "PaperWidth").Value = 5;
+                ((Button)d.CancelButton).PerformClick();
+            });
+            Click(f, "pageSetupToolStripMenuItem");
+            FormDriver.When(d => d.Text == "Page setup", d =>
+            {
+                FormDriver.Control<ComboBox>(d, "Orientation").SelectedItem = PageOrientation.Landscape;
+                FormDriver.Control<NumericUpDown>(d, "TopMargin").Value = 1;
+                ((Button)d.AcceptButton).PerformClick();
+            });
+            Click(f, "pageSetupToolStripMenuItem");
+            Click(f, "saveToolStripMenuItem");
+            f.Close();
+        });
+        XmlNode stored = Stored(key).SelectSingleNode("//PageSettings");
+        Assert.Equal(new[] { "Landscape", "8.27", "1" }, new[] { "Orientation", "PaperWidth", "TopMargin" }.Select(a => stored.Attributes[a].Value));
+        XmlNode page = Pages(dir, key).SelectSingleNode("//Page");
+        Assert.Equal(new[] { "11.69", "8.27", "1" }, new[] { "@Width", "@Height", "Section/@Top" }.Select(a => page.SelectSingleNode(a).Value));
+    }
+
+    [Fact]
+    public void BorderOfTheSelectedFieldIsSavedAndFramesItOnTheNextRunsPages()
+    {
+        string dir = NewModel(Frames);
+        int key = List("Border list");
+        Design(dir, key, f =>
+        {
+            Pick(f, "txt0");
+            FormDriver.When(d => d.Text == "Border", d =>
+            {
+                FormDriver.Control<CheckBox>(d, "Border").Checked = true;
+                ((Button)d.AcceptButton).PerformClick();
+            });
+            Menu(f, "FormatBorder");
+            Click(f, "saveToolStripMenuItem");
+            f.Close();
+        });
+        Assert.Equal("True", Stored(key).SelectSingleNode("//Control[@Name='txt0']/@Border").Value);
+        Assert.Equal(new[] { "HEA200" }, Texts(Pages(dir, key).SelectNodes("//Item[@Border='True']/@Text")));
+    }
+
+    [Fact]
+    public void ReorderedGroupsTakeTheirFootersAlongAndNestTheNextOutput()
+    {
+        string dir = NewModel(Frames);
+        string sections = "<Section Type=\"GroupHeader\" Name=\"ByMaterial\" Height=\"0.2\" DataField=\"IMaterial\"><Control Type=\"AR.Field\" Name=\"txtMaterial\" DataField=\"IMaterial\" /></Section>"
+            + "<Section Type=\"GroupHeader\" Name=\"ByName\" Height=\"0.2\" DataField=\"IName\"><Control Type=\"AR.Field\" Name=\"txtName\" DataField=\"IName\" /></Section>"
+            + "DETAIL<Section Type=\"GroupFooter\" Name=\"NameEnd\" Height=\"0.2\"><Control Type=\"AR.Label\" Name=\"lblName\" Caption=\"name end\" /></Section>"
+            + "<Section Type=\"GroupFooter\" Name=\"MaterialEnd\" Height=\"0.2\"><Control Type=\"AR.Label\" Name=\"lblMaterial\" Caption=\"material end\" /></Section>";
+        int key = SaveTemplate("Grouped parts", Layout((int)eTemplateType.kNormal, Beams, sections, "IQuantity"));
+        Design(dir, key, f =>
+        {
+            // The outer group (by material) moves down: the group by name is now the outer one.
+            FormDriver.When(d => d.Text == "Reorder groups", d =>
+            {
+                FormDriver.Control<Button>(d, "Down").PerformClick();
+                ((Button)d.AcceptButton).PerformClick();
+            });
+            Menu(f, "GroupReOrder");
+            Click(f, "saveToolStripMenuItem");
+            f.Close();
+        });
+        Assert.Equal(new[] { "HEA200", "S235JR", "2", "material end", "name end" }, File.ReadAllLines(Generate(dir, key, eOperation.kTxt)));
     }
 
     [Fact]

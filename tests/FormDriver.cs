@@ -50,6 +50,12 @@ static class FormDriver
         });
     }
 
+    /// <summary>A control of the form, by its name.</summary>
+    public static T Control<T>(Form form, string name) where T : Control
+    {
+        return (T)form.Controls.Find(name, true)[0];
+    }
+
     /// <summary>A member the form keeps to itself (its controls, menu items, state).</summary>
     public static T Field<T>(object owner, string name)
     {

@@ -207,6 +207,8 @@ namespace Autodesk.AdvanceSteel.ReportControls
         public float Top { get; set; }
         public float Width { get; set; } = 1f;
         public float Height { get; set; } = 0.2f;
+        /// <summary>A line drawn around the control on the pages.</summary>
+        public bool Border { get; set; }
         [Browsable(false)]
         public Section ParentSection { get; internal set; }
 

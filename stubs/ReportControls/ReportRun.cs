@@ -309,6 +309,7 @@ namespace Autodesk.AdvanceSteel.ReportControls
                     Height = control.Height,
                     Text = control.IsPicture ? null : textBox.Text,
                     Image = textBox.Image,
+                    Border = control.Border,
                     IsPageNumber = textBox.SummaryType == SummaryType.kMax && textBox.SummaryRunning == SummaryRunning.kPage,
                     IsPageCount = textBox.SummaryType == SummaryType.kMax && textBox.SummaryRunning != SummaryRunning.kPage
                 });

@@ -78,6 +78,8 @@ namespace Autodesk.AdvanceSteel.ReportControls
                             writer.WriteAttributeString("Height", Number(item.Height));
                             if (item.Text != null)
                                 writer.WriteAttributeString("Text", item.Text);
+                            if (item.Border)
+                                writer.WriteAttributeString("Border", bool.TrueString);
                             if (item.Image != null)
                                 writer.WriteString(Convert.ToBase64String(ImageBytes(item.Image)));
                             writer.WriteEndElement();
@@ -120,7 +122,8 @@ namespace Autodesk.AdvanceSteel.ReportControls
                             Top = Number(itemElement, "Top"),
                             Width = Number(itemElement, "Width"),
                             Height = Number(itemElement, "Height"),
-                            Text = itemElement.HasAttribute("Text") ? itemElement.GetAttribute("Text") : null
+                            Text = itemElement.HasAttribute("Text") ? itemElement.GetAttribute("Text") : null,
+                            Border = itemElement.GetAttribute("Border") == bool.TrueString
                         };
                         if (itemElement.InnerText.Length > 0)
                             item.Image = Image.FromStream(new MemoryStream(Convert.FromBase64String(itemElement.InnerText)));
@@ -187,6 +190,8 @@ namespace Autodesk.AdvanceSteel.ReportControls
                     {
                         RectangleF r = new RectangleF(bounds.X + item.Left * sx, bounds.Y + (section.Top + item.Top) * sy,
                             item.Width * sx, item.Height * sy);
+                        if (item.Border)
+                            g.DrawRectangle(Pens.Black, r.X, r.Y, r.Width, r.Height);
                         if (item.Image != null)
                             g.DrawImage(item.Image, r);
                         else if (!string.IsNullOrEmpty(item.Text))
@@ -226,6 +231,7 @@ namespace Autodesk.AdvanceSteel.ReportControls
         public float Height;
         public string Text;
         public Image Image;
+        public bool Border;
         public bool IsPageNumber;
         public bool IsPageCount;
     }

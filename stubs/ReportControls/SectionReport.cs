@@ -172,6 +172,7 @@ namespace Autodesk.AdvanceSteel.ReportControls
                 control.Top = ReadFloat(child, "Top", 0);
                 control.Width = ReadFloat(child, "Width", control.Width);
                 control.Height = ReadFloat(child, "Height", control.Height);
+                control.Border = Read(child, "Border") == bool.TrueString;
                 control.Source = child;
                 section.Controls.Add(control);
             }
@@ -212,6 +213,8 @@ namespace Autodesk.AdvanceSteel.ReportControls
                 child.SetAttribute("Top", WriteFloat(control.Top));
                 child.SetAttribute("Width", WriteFloat(control.Width));
                 child.SetAttribute("Height", WriteFloat(control.Height));
+                if (control.Border || child.HasAttribute("Border"))
+                    child.SetAttribute("Border", control.Border.ToString());
                 element.AppendChild(child);
             }
             return element;

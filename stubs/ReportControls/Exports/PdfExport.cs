@@ -1,4 +1,4 @@
-// Stand-in for the host's report engine: the PDF export (the page texts in Helvetica).
+// Stand-in for the host's report engine: the PDF export (the page texts in Helvetica, and the controls' borders).
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -32,9 +32,12 @@ namespace Autodesk.AdvanceSteel.ReportControls
                 {
                     foreach (PrintedItem item in section.Items)
                     {
+                        float x = item.Left * 72;
+                        if (item.Border)
+                            content.Append(Number(x) + " " + Number((page.Height - section.Top - item.Top - item.Height) * 72) + " "
+                                + Number(item.Width * 72) + " " + Number(item.Height * 72) + " re S\n");
                         if (string.IsNullOrEmpty(item.Text))
                             continue;
-                        float x = item.Left * 72;
                         float y = (page.Height - section.Top - item.Top) * 72 - 8;
                         content.Append("BT /F1 8 Tf " + Number(x) + " " + Number(y) + " Td (" + Escape(item.Text) + ") Tj ET\n");
                     }

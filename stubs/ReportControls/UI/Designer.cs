@@ -40,7 +40,8 @@ namespace Autodesk.AdvanceSteel.ReportControls
     /// Shows the report's sections as bands, each with a title strip, and their controls as
     /// rectangles with their text. A click selects a band or a control and puts it in the
     /// property grid; a double click edits a field's or label's text in place; a right click
-    /// raises DesignerMouseDown and ContextMenuOpen. With the report tabs shown, the Preview tab
+    /// raises DesignerMouseDown and ContextMenuOpen. Page setup, border and group order are
+    /// small dialogs (DesignerDialog). With the report tabs shown, the Preview tab
     /// (while EnablePreview is on) runs the layout on its data source and shows the pages.
     /// </summary>
     public class Designer : ScrollableControl
@@ -248,11 +249,92 @@ namespace Autodesk.AdvanceSteel.ReportControls
                     }
                     SetSelection(pasted);
                     break;
-                default:
-                    // InsertGroupOrder, FormatBorders and Settings have nothing to change here.
-                    return;
+                case DesignerAction.FormatBorders:
+                    using (DesignerDialog dialog = new DesignerDialog("Border"))
+                    {
+                        CheckBox border = dialog.AddRow("", new CheckBox { Name = "Border", Text = "Border", AutoSize = true, Checked = selected.TrueForAll(control => control.Border) });
+                        if (dialog.ShowDialog(FindForm()) != DialogResult.OK)
+                            return;
+                        foreach (ARControl control in selected)
+                            control.Border = border.Checked;
+                    }
+                    break;
+                case DesignerAction.Settings:
+                    if (!EditPageSettings())
+                        return;
+                    break;
+                case DesignerAction.InsertGroupOrder:
+                    if (!ReorderGroups())
+                        return;
+                    break;
             }
             OnLayoutEdited();
+        }
+
+        /// <summary>Page setup: orientation, paper size and margins in inches; OK applies them.</summary>
+        private bool EditPageSettings()
+        {
+            ReportPageSettings settings = Report.PageSettings;
+            using (DesignerDialog dialog = new DesignerDialog("Page setup"))
+            {
+                ComboBox orientation = dialog.AddRow("Orientation", new ComboBox { Name = "Orientation", DropDownStyle = ComboBoxStyle.DropDownList });
+                orientation.Items.AddRange(new object[] { PageOrientation.Portrait, PageOrientation.Landscape });
+                orientation.SelectedItem = settings.Orientation;
+                string[] names = { "PaperWidth", "PaperHeight", "LeftMargin", "RightMargin", "TopMargin", "BottomMargin" };
+                float[] values = { settings.PaperWidth, settings.PaperHeight, settings.Margins.Left, settings.Margins.Right, settings.Margins.Top, settings.Margins.Bottom };
+                NumericUpDown[] boxes = new NumericUpDown[names.Length];
+                for (int i = 0; i < names.Length; i++)
+                    boxes[i] = dialog.AddRow(names[i], new NumericUpDown { Name = names[i], DecimalPlaces = 2, Increment = 0.1m, Maximum = 100, Value = (decimal)values[i] });
+                if (dialog.ShowDialog(FindForm()) != DialogResult.OK)
+                    return false;
+
+                settings.Orientation = (PageOrientation)orientation.SelectedItem;
+                if ((float)boxes[0].Value != settings.PaperWidth || (float)boxes[1].Value != settings.PaperHeight)
+                    settings.PaperKind = System.Drawing.Printing.PaperKind.Custom;
+                settings.PaperWidth = (float)boxes[0].Value;
+                settings.PaperHeight = (float)boxes[1].Value;
+                settings.Margins.Left = (float)boxes[2].Value;
+                settings.Margins.Right = (float)boxes[3].Value;
+                settings.Margins.Top = (float)boxes[4].Value;
+                settings.Margins.Bottom = (float)boxes[5].Value;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Reorder groups: the group headers in order, moved up or down; each footer stays paired
+        /// with its header (the first footer with the innermost header), as a run pairs them.
+        /// </summary>
+        private bool ReorderGroups()
+        {
+            SectionCollection sections = Report.Sections;
+            List<Section> headers = new List<Section>();
+            List<Section> footers = new List<Section>();
+            foreach (Section section in sections)
+            {
+                if (section.Type == SectionType.GroupHeader)
+                    headers.Add(section);
+                else if (section.Type == SectionType.GroupFooter)
+                    footers.Add(section);
+            }
+            using (DesignerDialog dialog = new DesignerDialog("Reorder groups"))
+            {
+                ListBox order = dialog.AddOrderList(headers.ToArray());
+                if (dialog.ShowDialog(FindForm()) != DialogResult.OK)
+                    return false;
+
+                int n = headers.Count;
+                int header = 0;
+                int footer = 0;
+                for (int i = 0; i < sections.Count; i++)
+                {
+                    if (sections[i].Type == SectionType.GroupHeader)
+                        sections[i] = (Section)order.Items[header++];
+                    else if (sections[i].Type == SectionType.GroupFooter && footers.Count == n)
+                        sections[i] = footers[n - 1 - headers.IndexOf((Section)order.Items[n - 1 - footer++])];
+                }
+            }
+            return true;
         }
 
         protected override void OnHandleCreated(EventArgs e)
@@ -338,7 +420,7 @@ namespace Autodesk.AdvanceSteel.ReportControls
                         g.DrawImage(picture.Image, r);
                     else
                         g.DrawString(picture != null ? "[" + control.Name + "]" : ((TextBox)control).Text, Font, Brushes.Black, r, format);
-                    g.DrawRectangle(selected ? Pens.Blue : Pens.LightGray, r);
+                    g.DrawRectangle(selected ? Pens.Blue : control.Border ? Pens.Black : Pens.LightGray, r);
                     if (selected)
                         g.DrawRectangle(Pens.Blue, r.X - 1, r.Y - 1, r.Width + 2, r.Height + 2);
                 }
@@ -501,6 +583,7 @@ namespace Autodesk.AdvanceSteel.ReportControls
             copy.Text = from.Text;
             copy.SummaryType = from.SummaryType;
             copy.SummaryRunning = from.SummaryRunning;
+            copy.Border = from.Border;
             copy.Image = from.Image;
             // Saving copies the layout element, so both controls keep what is not modelled.
             copy.Source = from.Source;
