@@ -356,6 +356,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
 					}
 					
 				}
+				bomTemplate.Dispose();
 
                 // ako je osljetljivo na to da li postoje barem jedan extractu modelu...
                 // pojaviti se dijalog za odabir Model Extract-a.
@@ -388,6 +389,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                             m_UpdDerivedObject = _bomTemplate.UpdDerivedObject();
                             m_SavedFilePath = _bomTemplate.SavedFilePath;
                             m_templateRunName= _bomTemplate.TemplateRunName;
+                            _bomTemplate.Dispose();
                             return 1;//OK 
 						}
 					}
@@ -421,6 +423,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
             long lReserved2
         )
 		{
+			BomTemplate bomTemplate = null;
 			try
 			{
 
@@ -432,7 +435,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
 					File.Delete(inputXMLname);
 				}
 
-				var bomTemplate = new BomTemplate(lTemplate, SourceDSN, nExtractKey, strDirectory, strName);
+				bomTemplate = new BomTemplate(lTemplate, SourceDSN, nExtractKey, strDirectory, strName);
 				if (!bomTemplate.isValid)
 				{
 					lOper = -1;
@@ -450,11 +453,14 @@ namespace Autodesk.AdvanceSteel.AstBomReport
 				bomTemplate.ShowBom(extractionType, (eOperation) lOper);
                 m_UpdDerivedObject = bomTemplate.UpdDerivedObject();
                 m_SavedFilePath = bomTemplate.SavedFilePath;
-				bomTemplate.Dispose();
 			}
 			catch (System.SystemException e)
 			{
 				MessageBox.Show(e.ToString(), e.Source);
+			}
+			finally
+			{
+				bomTemplate?.Dispose();
 			}
 
 			return 1;//OK 

@@ -86,6 +86,9 @@ namespace Autodesk.AdvanceSteel.AstBomReport
 
                 b.TotalWeight = b.Quantity * b.UnitWeight;
                 b.GlobalWeight = b.TotalWeight;
+                b.UnitExactWeight = b.UnitWeight;
+                b.TotalExactWeight = b.TotalWeight;
+                b.GlobalExactWeight = b.GlobalWeight;
                 b.External = new string[4];
                 b.External[0] = External[0];
                 b.External[1] = External[1];

@@ -18,7 +18,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
 			XmlAttribute attr = BomUtils.FindAttributeByName(node.Attributes, "name");
 			if (attr != null)
 			{
-				Name = attr.InnerXml;
+				Name = attr.Value;
 			}
         }
 

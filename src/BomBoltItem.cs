@@ -877,13 +877,13 @@ namespace Autodesk.AdvanceSteel.AstBomReport
             entry = "ICommodity"; eValue = Commodity; oStrW.sAddSEntry(entry, eValue);
             entry = "IDenotation"; eValue = Denotation; oStrW.sAddSEntry(entry, eValue);
 
-            // Weight entries use unit weight times Quantity, except IUnitWeight, which stays per
-            // unit.
+            // Weight entries use unit weight times Quantity, except IUnitWeight and
+            // IUnitExactWeight, which stay per unit.
             entry = "IWeight"; eValue = bomUnits.UnitsManager.UnitOfWeight.GetDisplayString(UnitWeight * Quantity, bomUnits.TrimLastZeros, makeDistOutOrFormula: false, useTextAlternative: false); oStrW.sAddSEntry(entry, eValue);//add text localization for messur units
             entry = "ITotalWeight"; eValue = bomUnits.UnitsManager.UnitOfWeight.GetDisplayString(UnitWeight * Quantity, bomUnits.TrimLastZeros, makeDistOutOrFormula: false, useTextAlternative: false); oStrW.sAddSEntry(entry, eValue);//add text localization for messur units
             entry = "ITotalExactWeight"; eValue = bomUnits.UnitsManager.UnitOfWeight.GetDisplayString(UnitExactWeight * Quantity, bomUnits.TrimLastZeros, makeDistOutOrFormula: false, useTextAlternative: false); oStrW.sAddSEntry(entry, eValue);//add text localization for messur units
             entry = "IUnitWeight"; eValue = bomUnits.UnitsManager.UnitOfWeight.GetDisplayString(UnitWeight, bomUnits.TrimLastZeros, makeDistOutOrFormula: false, useTextAlternative: false); oStrW.sAddSEntry(entry, eValue);//add text localization for messur units
-            entry = "IUnitExactWeight"; eValue = bomUnits.UnitsManager.UnitOfWeight.GetDisplayString(UnitExactWeight * Quantity, bomUnits.TrimLastZeros, makeDistOutOrFormula: false, useTextAlternative: false); oStrW.sAddSEntry(entry, eValue);//add text localization for messur units
+            entry = "IUnitExactWeight"; eValue = bomUnits.UnitsManager.UnitOfWeight.GetDisplayString(UnitExactWeight, bomUnits.TrimLastZeros, makeDistOutOrFormula: false, useTextAlternative: false); oStrW.sAddSEntry(entry, eValue);//add text localization for messur units
             entry = "IGlobalWeight"; eValue = bomUnits.UnitsManager.UnitOfWeight.GetDisplayString(UnitWeight * Quantity, bomUnits.TrimLastZeros, makeDistOutOrFormula: false, useTextAlternative: false); oStrW.sAddSEntry(entry, eValue);//add text localization for messur units
             entry = "IGlobalExactWeight"; eValue = bomUnits.UnitsManager.UnitOfWeight.GetDisplayString(UnitExactWeight * Quantity, bomUnits.TrimLastZeros, makeDistOutOrFormula: false, useTextAlternative: false); oStrW.sAddSEntry(entry, eValue);//add text localization for messur units
             StringWrap oStrWrap = new StringWrapClass();

@@ -544,9 +544,9 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                     int length = 0;
                     sCategories.length(ref length);
                     string sCategory = string.Empty;
+                    bool bCategoryFound = false;
                     // Stops at the first project category with the same name; if none matches,
-                    // reportTypeProjectCategory holds the last one read, or stays unset when the
-                    // list is empty.
+                    // the type keeps its own category key.
                     for (int i = 0; i < length; i++)
                     {
                         sCategories.sGetAt(i, out sCategory);
@@ -557,6 +557,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                         if (reportTypeAdvanceCategory.sCategory == reportTypeProjectCategory.sCategory)
                         {
                             // we found category with same name
+                            bCategoryFound = true;
                             break;
                         }
                     }
@@ -565,7 +566,8 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                     // Resetting the key makes Save insert a new row in the project rather than
                     // overwrite by the source key.
                     reportTypeAdvance.Key = -1;// for replacing
-                    reportTypeAdvance.Category = reportTypeProjectCategory.Key;
+                    if (bCategoryFound)
+                        reportTypeAdvance.Category = reportTypeProjectCategory.Key;
                     reportTypeAdvance.Save(m_project, ref dummyRes);
                     // get the new one key
                     reportTypeKey = reportTypeAdvance.Key;
@@ -1041,9 +1043,6 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                             return false;
                         }
                     }
-                    // The data template is deleted before the second reference check, so a later
-                    // refusal leaves it already removed.
-                    dB.deleteReportTemplate(dataKey);
                 }
                 // no need to send the check if delete dB from a file
                 if (location == eReportLocation.kProject)
@@ -1056,7 +1055,9 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                         return false;
                     }
                 }
-                // then remove
+                // then remove; the data template goes only once both reference checks have passed
+                if (dataKey > 0)
+                    dB.deleteReportTemplate(dataKey);
                 dB.deleteReportTemplateDefinition(xmlKey);
                 booRes = dB.deleteReportTemplate(templateNewKey);
             }

@@ -97,9 +97,10 @@ namespace Autodesk.AdvanceSteel.AstBomReport
             {
                 DrawingType = xmlAttribute.InnerText;
             }
-            // drawingType is parsed unconditionally. If the attribute is missing, the empty
-            // default makes int.Parse throw, and non-numeric text throws as well.
-            switch ((eDrawingType)int.Parse(DrawingType))
+            // A missing or non-numeric drawingType counts as kUnknown.
+            int.TryParse(DrawingType, out int nDrawingType);
+            DrawingType = nDrawingType.ToString();
+            switch ((eDrawingType)nDrawingType)
             {
                 case eDrawingType.kMainPart:
                     DrawingTypeName = BomDbAccess.SteelObjectNames[(int)eBomSteelObjectNames.kMain_part];

@@ -359,9 +359,8 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                         aNode.InnerText = m_nUseExplodedBoltAssemblies.ToString();
                         break;
                     case "Separator":
-                        // An empty separator makes [0] throw when the template is written.
-                        Int64 iRes = (Int64)m_strSeparator[0];
-                        aNode.InnerText = iRes.ToString();
+                        // An empty separator is written as empty text, which reads back as empty.
+                        aNode.InnerText = m_strSeparator.Length == 0 ? "" : ((Int64)m_strSeparator[0]).ToString();
                         break;
                     case "Space":
                         aNode.InnerText = m_bSpace ? "1" : "0";

@@ -242,7 +242,6 @@ namespace Autodesk.AdvanceSteel.AstBomReport
             xNodeList = XmlSrc.SelectNodes("part/coatingInside");
             if (xNodeList.Count > 0)
             {
-                totalNumberOfBolts = unitNumberOfBolts;
                 coatingInside = xNodeList.Item(0).InnerText;
             }
             xNodeList = XmlSrc.SelectNodes("part/coatingOutside");
@@ -719,6 +718,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                         }
                         break;
                     case "IExactWeight":
+                    case "ITotalExactWeight":
                         {
                             strLexSort[i] = this.TotalExactWeight.ToString();
                             SortCriterias.SortType[i] = eSortType.kNumericOnly;
@@ -772,7 +772,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                             SortCriterias.SortType[i] = eSortType.kNumericOnly;
                         }
                         break;
-                    case "IGlobaExactlWeight":
+                    case "IGlobalExactWeight":
                         {
                             strLexSort[i] = this.GlobalExactWeight.ToString();
                             SortCriterias.SortType[i] = eSortType.kNumericOnly;
@@ -1294,7 +1294,6 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                             SortCriterias.SortType[i] = eSortType.kNumericOnly;
                         }
                         break;
-                    case "ITotalExactWeight":
                     case "IMTotalExactWeight":
                         {
                             if (this.MainPart == null)
@@ -1626,8 +1625,8 @@ namespace Autodesk.AdvanceSteel.AstBomReport
             foreach (var item in parts)
             {
                 // Reference comparison skips this item itself. Parts whose Num differs are never
-                // merged, and this includes two parts that both still carry the "-" mark.
-                if((((object) this) == ((object)item)) || (this.Num != item.Num))
+                // merged, nor are two parts that both still carry the "-" mark.
+                if((((object) this) == ((object)item)) || (this.Num != item.Num) || (this.Num == "-"))
                 {
                     continue;
                 }

@@ -1436,8 +1436,8 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                             // listed.
                             if ((bIssued && draw.IsIssuedDrawing()) || (bNotissued && !draw.IsIssuedDrawing()))
                             {
-                                // DrawingType is a string parsed on each use. A value that is not
-                                // an integer makes int.Parse throw and stops the whole report.
+                                // DrawingType is a string parsed on each use; BomDetailDrawing
+                                // keeps it an integer string.
                                 if ((int.Parse(draw.DrawingType) == (int)eDrawingType.kMainPart && bMain) || (int.Parse(draw.DrawingType) == (int)eDrawingType.kSinglepart && bSingle) || (int.Parse(draw.DrawingType) == (int)eDrawingType.kOverview && bOverview))
                                 {
                                     BomLogicGroupDetailDrawing grDetDraw = (BomLogicGroupDetailDrawing)createGroup(LogicGroupType.kCategDetailDrawing);

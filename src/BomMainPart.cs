@@ -981,6 +981,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
             UnitWeight = 0;
             UnitPaint = 0;
             AmountBolts = 0;
+            AmountOfGratingConnectors = 0;
 
             Quantity += quantity;
             XQuantity += xquantity;

@@ -400,6 +400,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                     if (BomDbAccess.SteelObjectNames.Length == 0)
                     {
                         XmlNodeList lstNodes = reportType.SelectNodes("//ObjectNames/Object");
+                        BomDbAccess.SteelObjectNames = new string[lstNodes.Count];
                         for (int ii = 0; ii < lstNodes.Count; ii++)
                         {
                             XmlAttribute attName = BomUtils.FindAttributeByName(lstNodes[ii].Attributes, "name");
@@ -649,6 +650,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
             MemoryStream reportStream = ReportStream;
             // A new report is loaded from the stored definition on every run, so changes made by
             // makeNecessaryTemplateAdjustmens in an earlier run do not pile up.
+            rpt.Dispose();
             rpt = new SectionReport();
 
             try
@@ -685,11 +687,10 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                         string saveFile = SavedFilePath.Replace(".rdf", "." + m_DstvTemplate.Extension);
                         try
                         {
-                            StreamWriter sw = new StreamWriter(saveFile);
-                            sw.Write(m_strDstvResult);
-                            sw.Close();
+                            using (StreamWriter sw = new StreamWriter(saveFile))
+                                sw.Write(m_strDstvResult);
                         }
-                        catch (Exception) { }
+                        catch (Exception e) { MessageBox.Show(e.Message); }
                     }
                 }
                 else
@@ -808,8 +809,8 @@ namespace Autodesk.AdvanceSteel.AstBomReport
 
                             rpt.Document.Pages[iPage].Draw(gr, p);
 
-                            grWmf.Dispose();
                             gr.Dispose();
+                            grWmf.Dispose();
                         }
 
                         g.ReleaseHdc(hdc);
@@ -851,6 +852,10 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                         catch (UnauthorizedAccessException)
                         {
                             // This happens when the file is in use
+                        }
+                        catch (IOException)
+                        {
+                            // This happens when the file is open in another program
                         }
                     }
 
@@ -2065,9 +2070,9 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                 case "MUnitExactWeight":
                 case "MTotalExactWeight":
                     if (bIsMainElement)
-                        bMainElementHasGeometryTokens = true;
-                    else
                         bHasGeometryTokens = true;
+                    else
+                        bMainElementHasGeometryTokens = true;
                     break;
                 // derived documents
                 case "DDrawingDate":
@@ -2529,6 +2534,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
             }
 
             bool bImagesAvailable = false;
+            m_Formulas.Clear();
             int iCount = rpt.Sections.Count;
             for (int ii = 0; ii < iCount; ii++)
             {

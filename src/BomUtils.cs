@@ -177,13 +177,12 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                 }
             } // while (s1Pos < s1Length && s2Pos < s2Length)
 
-            // Reached when every compared run tied. The shorter string wins, and the full length
-            // difference is returned, not only 1 or -1. With bSortUp true, "P1" against "P1-A"
-            // gives 2.
+            // Reached when every compared run tied. The shorter string wins. With bSortUp true,
+            // "P1" against "P1-A" gives 1.
             if (bSortUp)
-                return s2Length - s1Length;
+                return Math.Sign(s2Length - s1Length);
             else
-                return s1Length - s2Length;
+                return Math.Sign(s1Length - s2Length);
         }
 
         /// <summary>
@@ -437,8 +436,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
         // QSort for Assemblies
         public static void QSortAssemblies(List<BomAssembly> srcArray, int startPos, int endPos, ref BomAssembly swapItem)
         {
-            // Sorts by Name with isLower in ascending order. Only exactly 1 or -1 moves a scan, so
-            // a length difference such as 2 stops it like a tie.
+            // Sorts by Name with isLower in ascending order. Only exactly 1 or -1 moves a scan.
             int ii, jj;
             string pivot;
             ii = startPos;

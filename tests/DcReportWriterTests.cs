@@ -18,6 +18,7 @@ public class DcReportWriterTests
         writer.addLine("PL10");
         string file = Path.GetTempFileName();
         writer.writeXml(file);
+        Assert.Equal('<', writer.writeXml()[0]);
 
         var doc = new XmlDocument();
         doc.Load(file);

@@ -107,4 +107,21 @@ public class DstvTests
         string named = Frames.Replace("<header>", "<header><DrawingNumber>D-17</DrawingNumber>");
         Assert.Contains("1;D-17", Records(NewModel(named), Seeded, eReportLocation.kAdvance));
     }
+
+    [Fact]
+    public void ClearedSeparatorIsSavedEmpty()
+    {
+        string dir = NewModel(Frames);
+        int key = DstvCopy("Designer no separator", definition => definition);
+        FormDriver.When<frmDesignerForm>(designer =>
+        {
+            FormDriver.Field<TextBox>(FormDriver.Field<frmDstvControl>(designer, "frmDstvControl"), "tbSeparator").Text = "";
+            FormDriver.Field<ToolStripMenuItem>(designer, "saveToolStripMenuItem").PerformClick();
+            designer.Close();
+        });
+        int commCode = 0;
+        new AsAccess(false, true).DesignBomAs(key, eReportLocation.kUser, -1, dir, "Model.dwg", ref commCode);
+        BomDbAccess.loadTemplate(eReportLocation.kUser, key, out _, out _, out string saved, out _, out _, out _, out _);
+        Assert.Contains("<Separator></Separator>", saved);
+    }
 }

@@ -58,6 +58,18 @@ public class ReportJobTests
     }
 
     [Fact]
+    public void MainPartWeightFieldMarksTheGeometryOfAnObjectThatIsItsOwnMainPart()
+    {
+        string dir = NewModel(Frames);
+        var access = new AsAccess(false, true);
+        int operation = Txt;
+        access.CreateBomAs(-1, SaveTemplate("Dependency main weight", Layout((int)eTemplateType.kNormal, Beams, "DETAIL", "IName", "MTotalWeight")),
+            eReportLocation.kUser, dir, "Model.dwg", ref operation, "", 0, 0);
+        // Beam 21 is the base part of main part B1.
+        Assert.Equal(1, ((UpdReqDerivedObjectClass)access.UpdDerivedObject()).UsedObjs.Single(o => o.ObjectId == "21").HasGeometryTokens);
+    }
+
+    [Fact]
     public void DeleteDataSourceFileRemovesTheProcessedData()
     {
         string dir = NewModel(Frames);

@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Autodesk.AdvanceSteel.AstBomReport;
+using Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess;
 using Xunit;
 using static DesignerTests;
 using static TestModel;
@@ -132,5 +133,20 @@ public class TemplateLibraryTests
         Assert.Equal(new[] { "IName", "IWeight", "IName" }, keys.Select(Field).ToArray());
         Assert.Equal("Clash lists", BomDbAccess.getTypeOfTemplate(eReportLocation.kUser, keys[1]).Name);
         Assert.Equal("IWeight", Field(BomDbAccess.templateNameExists(eReportLocation.kUser, "Clash renamed")));
+    }
+
+    [Fact]
+    public void DeleteOfATemplateThatAReportUsesKeepsItsDataTemplate()
+    {
+        NewModel(Frames);
+        string layout = Layout((int)eTemplateType.kNormal, 1, "DETAIL", "IName");
+        int type = BomDbAccess.CreateReportType(eReportLocation.kProject, 0, "Reported lists", 1);
+        int data = BomDbAccess.SaveTemplate(eReportLocation.kProject, layout, type, "Reported data", -1, 0, "", "");
+        int template = BomDbAccess.SaveTemplate(eReportLocation.kProject, layout, type, "Reported list", -1, 0, "", "");
+        AstorCurrentProject.Instance.getReportTemplatesTable().Select("[Key] = " + template)[0]["Data"] = data;
+        BomDbAccess.SaveReport(-1, 0, template, "reported.rdf");
+        FormDriver.Answer(DialogResult.OK);
+        Assert.False(BomDbAccess.RemoveTemplateFromDatabase(eReportLocation.kProject, template));
+        Assert.Equal(data, BomDbAccess.templateNameExists(eReportLocation.kProject, "Reported data"));
     }
 }

@@ -86,7 +86,7 @@ namespace AstDcReport
         public string writeXml()
         {
             MemoryStream memStream = new MemoryStream();
-            XmlTextWriter writer = new XmlTextWriter(memStream, System.Text.Encoding.Unicode);
+            XmlTextWriter writer = new XmlTextWriter(memStream, new UnicodeEncoding(false, false));
             writer.WriteStartDocument();
             writer.WriteComment("Xml by Autodesk");
             writer.WriteStartElement("DcReport");
@@ -118,6 +118,7 @@ namespace AstDcReport
 
             FileStream fileStrem = File.Create(fileName);
             UnicodeEncoding unicoder = new UnicodeEncoding();
+            fileStrem.Write(unicoder.GetPreamble(), 0, unicoder.GetPreamble().Length);
             byte[] dataToWrite = unicoder.GetBytes(xmlToWrite);
             fileStrem.Write(dataToWrite, 0, dataToWrite.Length);
             fileStrem.Close();
