@@ -256,6 +256,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
       {
         arDesigner.Visible = false;
         arDesigner.Enabled = false;
+        frmDstvControl.Visible = false;
         saveToolStripMenuItem.Enabled = false;
         mnusaveToolStripMenuItem.Enabled = false;
         saveToolStripItem.Enabled = false;
@@ -265,7 +266,9 @@ namespace Autodesk.AdvanceSteel.AstBomReport
         btnUse.Enabled = false;
       }
 
-      if (m_BomTemplate.IsDstvTemplate )
+      // Only template nodes (level 3 and deeper) reach the DSTV control; above them the loaded
+      // template is still the previous one.
+      if (m_BomTemplate.IsDstvTemplate && NewNode.Level >= 3)
       {
         if (bRefresh)
           // report exists therefore it is DSTV -> read DSTV XML

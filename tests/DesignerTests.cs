@@ -119,6 +119,8 @@ public class DesignerTests
         string dir = NewModel(Frames);
         string[] roots = null, advanceTemplates = null, sections = null;
         XMLDataSource source = null;
+        bool dstvShown = true;
+        eDstvDisplayContent dstvDisplay = 0;
         Design(dir, List("D1 list"), f =>
         {
             TreeView tree = Tree(f);
@@ -127,8 +129,15 @@ public class DesignerTests
             tree.SelectedNode = Level(tree.Nodes[0], 3).First(n => n.Text == "Parts list");
             source = Designer(f).Report.DataSource;
             sections = Designer(f).Report.Sections.Cast<Section>().Select(x => x.Name).ToArray();
+            // From a DSTV template up to its report type: the template list shows instead.
+            tree.SelectedNode = Level(tree.Nodes[0], 3).First(n => n.Text == "DStV list");
+            tree.SelectedNode = tree.SelectedNode.Parent;
+            dstvShown = FormDriver.Field<frmDstvControl>(f, "frmDstvControl").Visible;
+            dstvDisplay = FormDriver.Field<frmDstvControl>(f, "frmDstvControl").CurrentDisplay;
             f.Close();
         });
+        Assert.False(dstvShown);
+        Assert.Equal(eDstvDisplayContent.kDstvTemplateSettings, dstvDisplay);
         Assert.Equal(new[] { "Standard templates", "User templates", "Project templates" }, roots);
         Assert.Equal(new[] { "Structured list", "Parts list", "DStV list" }, advanceTemplates);
         Assert.Equal(new[] { "PageHeader", "Detail", "ReportFooter", "PageFooter" }, sections);
