@@ -389,10 +389,12 @@ namespace Autodesk.AdvanceSteel.AstBomReport
     void listTemplates_SelectedIndexChanged(object sender, EventArgs e)
     {
       // Rows without a key sub-item are categories or report types; for those the button state is
-      // left unchanged.
+      // left unchanged. With no row selected there is nothing to use.
       if (listTemplates.SelectedItems.Count > 0 && listTemplates.SelectedItems[0].SubItems.Count > 1)
         // allow button Use only for valid templates (template has a key in the database)
         btnUse.Enabled = BomDbAccess.IsProjectDbAvailable;
+      else if (listTemplates.SelectedItems.Count == 0)
+        btnUse.Enabled = false;
     }
 
     public bool MouseDblClick { get; set; }

@@ -394,13 +394,19 @@ public class DesignerTests
     public void UseOnAReportTypeListPacksTheSelectedTemplateOfItsStore()
     {
         string dir = NewModel(Frames);
+        bool usableWithoutRow = true;
         int commCode = Design(dir, List("Packed list"), f =>
         {
             TreeView tree = Tree(f);
             tree.SelectedNode = Level(tree.Nodes[0], 2).First(n => n.Text == "Assembly list");
-            FormDriver.Field<ListView>(f, "listTemplates").Items[0].Selected = true;
+            ListViewItem row = FormDriver.Field<ListView>(f, "listTemplates").Items[0];
+            row.Selected = true;
+            row.Selected = false;
+            usableWithoutRow = FormDriver.Field<Button>(f, "btnUse").Enabled;
+            row.Selected = true;
             FormDriver.Field<Button>(f, "btnUse").PerformClick();
         });
+        Assert.False(usableWithoutRow);
         Assert.Equal(2 * 16 + (int)eReportLocation.kAdvance, commCode);
     }
 
