@@ -984,7 +984,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
       if (m_BomTemplate.isValid)
       {
         arDesigner.ContextMenuStrip = cntxtMenu;
-        arDesigner.ContextMenuStrip.Show(this, new Point(Cursor.Position.X, Cursor.Position.Y));
+        arDesigner.ContextMenuStrip.Show(this, PointToClient(Cursor.Position));
         isContextMenuOpen = true;
       }
     }

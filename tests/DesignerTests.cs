@@ -188,6 +188,24 @@ public class DesignerTests
     }
 
     [Fact]
+    public void RightClickMenuOpensAtTheCursorWhereverTheFormIs()
+    {
+        string dir = NewModel(Frames);
+        System.Drawing.Point menuAt = default, cursor = new System.Drawing.Point(300, 200);
+        Design(dir, List("Menu list"), f =>
+        {
+            f.Location = new System.Drawing.Point(100, 80);
+            Cursor.Position = cursor;
+            typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(Designer(f), new object[] { new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0) });
+            menuAt = FormDriver.Field<ContextMenuStrip>(f, "cntxtMenu").Bounds.Location;
+            FormDriver.Field<ContextMenuStrip>(f, "cntxtMenu").Close();
+            f.Close();
+        });
+        Assert.Equal(cursor, menuAt);
+    }
+
+    [Fact]
     public void FieldContentAndSortingEditTheSelectedFieldAndSection()
     {
         string dir = NewModel(Frames);
