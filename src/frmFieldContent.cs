@@ -30,6 +30,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
             _ctrl = fldContent;
 
             this.btnOK.Enabled = !bReadOnly;
+            _bReadOnly = bReadOnly;
 
             // The editor is created here rather than in the designer and starts disabled. Only
             // formula and user-text selections enable it.
@@ -355,8 +356,8 @@ namespace Autodesk.AdvanceSteel.AstBomReport
             }
             else
             {
-                btnOK.Enabled = true;
-                txtStringEdit1.EnableControl(true);
+                btnOK.Enabled = !_bReadOnly;
+                txtStringEdit1.EnableControl(btnOK.Enabled);
                 TokenList.SelectedIndex = 0;
             }
 
@@ -380,6 +381,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
 
 
         private ARControlWrapper _ctrl = null;
+        private bool _bReadOnly = false;
         private ASControls.ASStringEdit txtStringEdit1;
     }
 }

@@ -239,6 +239,22 @@ public class DesignerTests
     }
 
     [Fact]
+    public void ReadOnlyFieldContentStaysLockedWhileTheUserFilters()
+    {
+        var field = new Autodesk.AdvanceSteel.ReportControls.TextBox();
+        new Section(SectionType.PageHeader).Controls.Add(field);
+        bool editable = true;
+        FormDriver.When<frmFieldContent>(d =>
+        {
+            FormDriver.Field<TextBox>(d, "txtFilter").Text = "user text";
+            editable = FormDriver.Field<Button>(d, "btnOK").Enabled || FormDriver.Field<Control>(d, "txtStringEdit1").Enabled;
+            d.Close();
+        });
+        new frmFieldContent(new ARControlWrapper(field), true).ShowDialog();
+        Assert.False(editable);
+    }
+
+    [Fact]
     public void FieldContentOfAPartsListChoosesAnItemTokenThatTheOutputShows()
     {
         string dir = NewModel(Frames);
