@@ -205,7 +205,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
             }
             string dlgTitle = AstCrtlDb.Instance.readGUI_PRP(27084);//"BOM Viewer";
             // Cancel keeps the form open. Yes runs the save dialog, but if that dialog is
-            // dismissed the form still closes.
+            // dismissed the form still closes; a save that fails keeps it open.
             DialogResult result = MessageBox.Show(AstCrtlDb.Instance.readGUI_PRP(27110),//"Do you want to save the generated report?"
                                                   dlgTitle,
                                                   MessageBoxButtons.YesNoCancel,
@@ -219,7 +219,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                     }
                 case DialogResult.Yes:
                     {
-                        SaveReport();
+                        e.Cancel = !SaveReport();
                         break;
                     }
                 default:
@@ -227,7 +227,10 @@ namespace Autodesk.AdvanceSteel.AstBomReport
             }
         }
 
-        private void SaveReport()
+        /// <summary>
+        /// Returns false when the save failed; its error has been shown.
+        /// </summary>
+        private bool SaveReport()
         {
             SaveFileDialog dlgSaveFileDlg = new SaveFileDialog();
             dlgSaveFileDlg.CheckPathExists = true;
@@ -288,9 +291,13 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                     m_strFilePath = strFilename;
                     UpdateWindowName();
                 }
-                catch (Exception)
-                { }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(this, ex.Message, m_ViewerName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return false;
+                }
             }
+            return true;
         }
 
         private void SaveReportToDatabase(string strFullPathFileName)

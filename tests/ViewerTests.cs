@@ -68,13 +68,22 @@ public class ViewerTests
     {
         string saved = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".rdf");
         string[] shown = null;
+        string error = null;
+        bool keptOpen = false;
         AsAccess access = CreateInViewer("Viewer J3", viewer =>
         {
             shown = Lines(viewer.GetReportDoc);
+            // A first save fails (a folder holds the name): the error is shown and the report stays.
+            Directory.CreateDirectory(saved + "-taken.rdf");
+            FormDriver.Answer(DialogResult.Yes, _ => { FormDriver.ChooseFile(saved + "-taken"); FormDriver.Answer(DialogResult.OK, text => error = text); });
+            viewer.Close();
+            keptOpen = viewer.Visible;
             FormDriver.Answer(DialogResult.Yes);
             FormDriver.ChooseFile(saved);
             viewer.Close();
         });
+        Assert.NotNull(error);
+        Assert.True(keptOpen);
         Assert.Equal(Rows, shown);
         Assert.Equal(saved, access.SavedFilePath);
         var document = new SectionDocument("reopened");
