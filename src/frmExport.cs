@@ -463,8 +463,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                 {
                     CultureInfo newCulture = (CultureInfo)Thread.CurrentThread.CurrentCulture.Clone();
                     // The Excel export runs with BomUtils.m_OriginalNumberFormat as the thread's
-                    // number format. The previous culture is restored only when Export returns
-                    // normally.
+                    // number format. The previous culture is restored however the export ends.
                     Thread.CurrentThread.CurrentCulture.NumberFormat = BomUtils.m_OriginalNumberFormat;
 
                     //------
@@ -475,13 +474,18 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                     string Extension = xlsExport.FileFormat == FileFormat.Excel2007Data ? ".xlsx" : ".xls";
                     string FileName;
 
-                    // Prompt for Save File
-                    FileName =
-                        PromptSaveFile("Excel File Format", Extension);
+                    try
+                    {
+                        // Prompt for Save File
+                        FileName =
+                            PromptSaveFile("Excel File Format", Extension);
 
-                    xlsExport.Export(ParentFrm.GetReportDoc, FileName);
-
-                    Thread.CurrentThread.CurrentCulture = newCulture;
+                        xlsExport.Export(ParentFrm.GetReportDoc, FileName);
+                    }
+                    finally
+                    {
+                        Thread.CurrentThread.CurrentCulture = newCulture;
+                    }
                 }
 
 

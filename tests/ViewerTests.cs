@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Autodesk.AdvanceSteel.ASSettings;
 using Autodesk.AdvanceSteel.AstBomReport;
@@ -136,14 +138,17 @@ public class ViewerTests
         Assert.True(canExport);
     }
 
-    /// <summary>Exports the viewer's report in the format chosen at the combo's index; the grid's object may be changed first.</summary>
+    /// <summary>Exports the viewer's report in the format chosen at the combo's index (no path: the save prompt is cancelled); the grid's object may be changed first.</summary>
     static void Export(frmViewerForm viewer, int format, string path, Action<object> options = null)
     {
         FormDriver.When<frmExport>(dialog =>
         {
             FormDriver.Field<ComboBox>(dialog, "cboExportFormat").SelectedIndex = format;
             options?.Invoke(FormDriver.Field<PropertyGrid>(dialog, "pgOptions").SelectedObject);
-            FormDriver.ChooseFile(path);
+            if (path == null)
+                FormDriver.When(f => f.GetType().Name == "DialogForm", f => f.Close());
+            else
+                FormDriver.ChooseFile(path);
             FormDriver.Field<Button>(dialog, "btnOK").PerformClick();
         });
         Click(viewer, "toolStripExport");
@@ -180,6 +185,22 @@ public class ViewerTests
         Assert.Equal("II*", start("r.tiff", 3));
         Assert.Contains("(IPE200) Tj", File.ReadAllText(Path.Combine(dir, "r.pdf")));
         Assert.Contains("IPE200\\tab 3\\par", File.ReadAllText(Path.Combine(dir, "r.rtf")));
+    }
+
+    [Fact]
+    public void CancelledExcelExportLeavesTheNumberFormatAsItWas()
+    {
+        string report = SavedReport("Viewer xls cancelled");
+        CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+        string separator = null;
+        Preview(report, viewer =>
+        {
+            Export(viewer, 3, null);
+            separator = Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+        });
+        Thread.CurrentThread.CurrentCulture = culture;
+        Assert.Equal(".", separator);
     }
 
     [Fact]
