@@ -215,6 +215,10 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                     }
                 }
 
+                // A definition without that element has nothing to export, so the template is
+                // skipped like one that fails to load.
+                if (reportNode.FirstChild == null)
+                    continue;
                 template.AppendChild(reportNode.FirstChild);
                 templatesNode.AppendChild(template);
                 // Appending templatesNode again moves it rather than duplicating it, so it stays

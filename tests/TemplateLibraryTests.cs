@@ -75,9 +75,11 @@ public class TemplateLibraryTests
     {
         string dir = NewModel(Frames);
         int key = List("Round trip list");
+        SaveTemplate("Other root list", "<Layout />");
         string file = Path.Combine(dir, "templates.xml");
         string[] imported = null;
-        ExportWhenShown(file, "Round trip list");
+        // A template whose definition has no layout element is left out; the others are written.
+        ExportWhenShown(file, "Round trip list", "Other root list");
         Design(dir, key, f =>
         {
             Click(f, "exportToolStripMenuItem");
