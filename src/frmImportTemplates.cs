@@ -155,6 +155,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
 								case DialogResult.Cancel:
 									// Cancel ends the whole import. Templates already saved
 									// earlier in this loop stay saved.
+									frm.Dispose();
 									this.Close();
 									return; //stop.
 								case DialogResult.No:
@@ -177,6 +178,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
 									}
 									break;
 								}
+								frm.Dispose();
 							}
 						}
 						else
