@@ -36,7 +36,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
 		/// <summary>
 		/// btnOk_Click reads node idx of this list for item idx of TemplatesList.
 		/// </summary>
-		private XmlNodeList m_TemplateXmlList;
+		private System.Collections.Generic.List<XmlNode> m_TemplateXmlList = new System.Collections.Generic.List<XmlNode>();
 
 		public frmImportTemplates(string strFileName)
 		{
@@ -276,16 +276,18 @@ namespace Autodesk.AdvanceSteel.AstBomReport
 				this.Close();
 			}
 			TemplatesList.Items.Clear();
-			// Collects every Template element in the document, not only those under the first
-			// Export.
-			m_TemplateXmlList = doc.SelectNodes("//Template");
-			foreach (XmlNode node in m_TemplateXmlList)
+			// Reads every Template element in the document, not only those under the first
+			// Export. Only the listed ones are kept, so node idx is the one of item idx.
+			foreach (XmlNode node in doc.SelectNodes("//Template"))
 			{
 				tagVersion = BomUtils.FindAttributeByName(node.Attributes, "name");
 				// A name that is already listed is added only once, and every listed template
 				// starts checked.
 				if (tagVersion != null && !TemplatesList.Items.Contains(tagVersion.InnerText))
+				{
 					TemplatesList.Items.Add(tagVersion.InnerText, true);
+					m_TemplateXmlList.Add(node);
+				}
 			}
 		}
 

@@ -97,6 +97,25 @@ public class TemplateLibraryTests
     }
 
     [Fact]
+    public void ImportOfAFileWithTwinNamesGivesEachListedTemplateItsOwnDefinition()
+    {
+        string dir = NewModel(Frames);
+        string file = Path.Combine(dir, "twins.xml");
+        string Entry(string name, string field) => "<Template name=\"" + name + "\" type=\"1\" typeName=\"Twin lists\" Category=\"1\">"
+            + Layout((int)eTemplateType.kNormal, 1, "DETAIL", field) + "</Template>";
+        File.WriteAllText(file, "<Export Type=\"Autodesk\"><Templates>" + Entry("Twin", "IName") + Entry("Twin", "IWeight") + Entry("After twin", "IQuantity") + "</Templates></Export>");
+        Design(dir, List("Twin host"), f =>
+        {
+            FormDriver.ChooseFile(file);
+            FormDriver.When<frmImportTemplates>(d => FormDriver.Field<Button>(d, "btnOk").PerformClick());
+            Click(f, "importToolStripMenuItem");
+            f.Close();
+        });
+        string Field(string name) => Stored(BomDbAccess.templateNameExists(eReportLocation.kUser, name)).SelectSingleNode("//Control/@DataField").Value;
+        Assert.Equal(new[] { "IName", "IQuantity" }, new[] { Field("Twin"), Field("After twin") });
+    }
+
+    [Fact]
     public void ImportNameClashesAreSkippedOverwrittenOrSavedUnderANewName()
     {
         string dir = NewModel(Frames);
