@@ -274,6 +274,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
 			{
 				System.Windows.Forms.MessageBox.Show(strErrorMessage);
 				this.Close();
+				return;
 			}
 			TemplatesList.Items.Clear();
 			// Reads every Template element in the document, not only those under the first
