@@ -137,6 +137,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
 		{
 			this.treeView1.BeginUpdate();
 			treeView1.Nodes.Clear();
+			m_lModelExtractKey = 0;
 			treeView1.Nodes.Add(m_sModelName, m_sModelName, 0, 0);
 			this.treeView1.SelectedNode = this.treeView1.Nodes[0];
 
