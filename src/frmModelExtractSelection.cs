@@ -156,9 +156,9 @@ namespace Autodesk.AdvanceSteel.AstBomReport
 				{
 					string application = (string)dataRows[0][(int)BomTablesStruc.ModelSelectionApplications.kName];
 					TreeNode nodeApp;
-					// The search matches on Name and includes all descendants. Application nodes
-					// are named after the application.
-					TreeNode[] nodesFind = treeView1.Nodes[0].Nodes.Find(application, true);
+					// The search matches on Name among the application nodes only, which are named
+					// after the application; extract nodes below them may carry the same name.
+					TreeNode[] nodesFind = treeView1.Nodes[0].Nodes.Find(application, false);
 					if (nodesFind.Length != 0)
 					{
 						nodeApp = nodesFind[0];
