@@ -226,8 +226,9 @@ namespace Autodesk.AdvanceSteel.AstBomReport
 						this.fillTreeView();
 					}
 				}
-				catch (Exception)
+				catch (Exception ex)
 				{
+					MessageBox.Show(ex.Message);
 				}
 			}
 		}
