@@ -133,7 +133,8 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                 return;
             }
             // Load errors are swallowed, which leaves the control with its previous or empty
-            // content.
+            // content. The path is cleared, so the title, Save and Export name no file that was
+            // not loaded.
             try
             {
                 if (m_bIsDstv)
@@ -163,7 +164,9 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                 }
             }
             catch
-            { }
+            {
+                m_strFilePath = "";
+            }
         }
 
         public string getBomDirectory()
