@@ -258,12 +258,12 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                     string m_strReportname = Path.GetFileNameWithoutExtension(strFilename);
                     if (m_strReportname.Length > 45)
                     {
-                        // Keeps the first 45 characters of the name and the last 4 characters of
-                        // the path, which is room for an extension such as ".rdf", ".txt" or
-                        // ".nc1". For a 50-character name plus ".rdf", startIndex lands after the
-                        // 45th character and 54 - 45 - 4 = 5 characters are removed.
+                        // Keeps the first 45 characters of the name and whatever extension follows
+                        // it, such as ".rdf", ".txt", ".nc1" or none. For a 50-character name plus
+                        // ".rdf", startIndex lands after the 45th character and 50 - 45 = 5
+                        // characters are removed.
                         int startIndex = (strFilename.LastIndexOf(m_strReportname) + 45);
-                        int lenght = strFilename.Length - startIndex - 4;
+                        int lenght = m_strReportname.Length - 45;
                         strFilename = strFilename.Remove(startIndex, lenght);
                     }
                     if (m_bIsDstv)
