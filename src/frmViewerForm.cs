@@ -356,6 +356,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
             frmExport dialog = new frmExport();
             dialog.ParentFrm = this;
             dialog.ShowDialog();
+            dialog.Dispose();
         }
 
         private void toolStripButtonOpen_Click(object sender, EventArgs e)
