@@ -256,6 +256,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
       {
         arDesigner.Visible = false;
         arDesigner.Enabled = false;
+        frmDstvControl.Visible = false;
         saveToolStripMenuItem.Enabled = false;
         mnusaveToolStripMenuItem.Enabled = false;
         saveToolStripItem.Enabled = false;
@@ -265,7 +266,9 @@ namespace Autodesk.AdvanceSteel.AstBomReport
         btnUse.Enabled = false;
       }
 
-      if (m_BomTemplate.IsDstvTemplate )
+      // Only template nodes (level 3 and deeper) reach the DSTV control; above them the loaded
+      // template is still the previous one.
+      if (m_BomTemplate.IsDstvTemplate && NewNode.Level >= 3)
       {
         if (bRefresh)
           // report exists therefore it is DSTV -> read DSTV XML
@@ -386,10 +389,12 @@ namespace Autodesk.AdvanceSteel.AstBomReport
     void listTemplates_SelectedIndexChanged(object sender, EventArgs e)
     {
       // Rows without a key sub-item are categories or report types; for those the button state is
-      // left unchanged.
+      // left unchanged. With no row selected there is nothing to use.
       if (listTemplates.SelectedItems.Count > 0 && listTemplates.SelectedItems[0].SubItems.Count > 1)
         // allow button Use only for valid templates (template has a key in the database)
         btnUse.Enabled = BomDbAccess.IsProjectDbAvailable;
+      else if (listTemplates.SelectedItems.Count == 0)
+        btnUse.Enabled = false;
     }
 
     public bool MouseDblClick { get; set; }
@@ -979,7 +984,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
       if (m_BomTemplate.isValid)
       {
         arDesigner.ContextMenuStrip = cntxtMenu;
-        arDesigner.ContextMenuStrip.Show(this, new Point(Cursor.Position.X, Cursor.Position.Y));
+        arDesigner.ContextMenuStrip.Show(this, PointToClient(Cursor.Position));
         isContextMenuOpen = true;
       }
     }

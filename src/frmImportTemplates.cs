@@ -36,7 +36,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
 		/// <summary>
 		/// btnOk_Click reads node idx of this list for item idx of TemplatesList.
 		/// </summary>
-		private XmlNodeList m_TemplateXmlList;
+		private System.Collections.Generic.List<XmlNode> m_TemplateXmlList = new System.Collections.Generic.List<XmlNode>();
 
 		public frmImportTemplates(string strFileName)
 		{
@@ -155,6 +155,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
 								case DialogResult.Cancel:
 									// Cancel ends the whole import. Templates already saved
 									// earlier in this loop stay saved.
+									frm.Dispose();
 									this.Close();
 									return; //stop.
 								case DialogResult.No:
@@ -177,6 +178,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
 									}
 									break;
 								}
+								frm.Dispose();
 							}
 						}
 						else
@@ -272,18 +274,21 @@ namespace Autodesk.AdvanceSteel.AstBomReport
 			{
 				System.Windows.Forms.MessageBox.Show(strErrorMessage);
 				this.Close();
+				return;
 			}
 			TemplatesList.Items.Clear();
-			// Collects every Template element in the document, not only those under the first
-			// Export.
-			m_TemplateXmlList = doc.SelectNodes("//Template");
-			foreach (XmlNode node in m_TemplateXmlList)
+			// Reads every Template element in the document, not only those under the first
+			// Export. Only the listed ones are kept, so node idx is the one of item idx.
+			foreach (XmlNode node in doc.SelectNodes("//Template"))
 			{
 				tagVersion = BomUtils.FindAttributeByName(node.Attributes, "name");
 				// A name that is already listed is added only once, and every listed template
 				// starts checked.
 				if (tagVersion != null && !TemplatesList.Items.Contains(tagVersion.InnerText))
+				{
 					TemplatesList.Items.Add(tagVersion.InnerText, true);
+					m_TemplateXmlList.Add(node);
+				}
 			}
 		}
 

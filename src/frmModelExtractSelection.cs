@@ -137,6 +137,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
 		{
 			this.treeView1.BeginUpdate();
 			treeView1.Nodes.Clear();
+			m_lModelExtractKey = 0;
 			treeView1.Nodes.Add(m_sModelName, m_sModelName, 0, 0);
 			this.treeView1.SelectedNode = this.treeView1.Nodes[0];
 
@@ -155,9 +156,9 @@ namespace Autodesk.AdvanceSteel.AstBomReport
 				{
 					string application = (string)dataRows[0][(int)BomTablesStruc.ModelSelectionApplications.kName];
 					TreeNode nodeApp;
-					// The search matches on Name and includes all descendants. Application nodes
-					// are named after the application.
-					TreeNode[] nodesFind = treeView1.Nodes[0].Nodes.Find(application, true);
+					// The search matches on Name among the application nodes only, which are named
+					// after the application; extract nodes below them may carry the same name.
+					TreeNode[] nodesFind = treeView1.Nodes[0].Nodes.Find(application, false);
 					if (nodesFind.Length != 0)
 					{
 						nodeApp = nodesFind[0];
@@ -225,8 +226,9 @@ namespace Autodesk.AdvanceSteel.AstBomReport
 						this.fillTreeView();
 					}
 				}
-				catch (Exception)
+				catch (Exception ex)
 				{
+					MessageBox.Show(ex.Message);
 				}
 			}
 		}

@@ -133,7 +133,8 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                 return;
             }
             // Load errors are swallowed, which leaves the control with its previous or empty
-            // content.
+            // content. The path is cleared, so the title, Save and Export name no file that was
+            // not loaded.
             try
             {
                 if (m_bIsDstv)
@@ -163,7 +164,9 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                 }
             }
             catch
-            { }
+            {
+                m_strFilePath = "";
+            }
         }
 
         public string getBomDirectory()
@@ -205,7 +208,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
             }
             string dlgTitle = AstCrtlDb.Instance.readGUI_PRP(27084);//"BOM Viewer";
             // Cancel keeps the form open. Yes runs the save dialog, but if that dialog is
-            // dismissed the form still closes.
+            // dismissed the form still closes; a save that fails keeps it open.
             DialogResult result = MessageBox.Show(AstCrtlDb.Instance.readGUI_PRP(27110),//"Do you want to save the generated report?"
                                                   dlgTitle,
                                                   MessageBoxButtons.YesNoCancel,
@@ -219,7 +222,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                     }
                 case DialogResult.Yes:
                     {
-                        SaveReport();
+                        e.Cancel = !SaveReport();
                         break;
                     }
                 default:
@@ -227,7 +230,10 @@ namespace Autodesk.AdvanceSteel.AstBomReport
             }
         }
 
-        private void SaveReport()
+        /// <summary>
+        /// Returns false when the save failed; its error has been shown.
+        /// </summary>
+        private bool SaveReport()
         {
             SaveFileDialog dlgSaveFileDlg = new SaveFileDialog();
             dlgSaveFileDlg.CheckPathExists = true;
@@ -252,12 +258,12 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                     string m_strReportname = Path.GetFileNameWithoutExtension(strFilename);
                     if (m_strReportname.Length > 45)
                     {
-                        // Keeps the first 45 characters of the name and the last 4 characters of
-                        // the path, which is room for an extension such as ".rdf", ".txt" or
-                        // ".nc1". For a 50-character name plus ".rdf", startIndex lands after the
-                        // 45th character and 54 - 45 - 4 = 5 characters are removed.
+                        // Keeps the first 45 characters of the name and whatever extension follows
+                        // it, such as ".rdf", ".txt", ".nc1" or none. For a 50-character name plus
+                        // ".rdf", startIndex lands after the 45th character and 50 - 45 = 5
+                        // characters are removed.
                         int startIndex = (strFilename.LastIndexOf(m_strReportname) + 45);
-                        int lenght = strFilename.Length - startIndex - 4;
+                        int lenght = m_strReportname.Length - 45;
                         strFilename = strFilename.Remove(startIndex, lenght);
                     }
                     if (m_bIsDstv)
@@ -288,9 +294,13 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                     m_strFilePath = strFilename;
                     UpdateWindowName();
                 }
-                catch (Exception)
-                { }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(this, ex.Message, m_ViewerName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return false;
+                }
             }
+            return true;
         }
 
         private void SaveReportToDatabase(string strFullPathFileName)
@@ -346,6 +356,7 @@ namespace Autodesk.AdvanceSteel.AstBomReport
             frmExport dialog = new frmExport();
             dialog.ParentFrm = this;
             dialog.ShowDialog();
+            dialog.Dispose();
         }
 
         private void toolStripButtonOpen_Click(object sender, EventArgs e)

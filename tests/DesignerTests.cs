@@ -119,6 +119,8 @@ public class DesignerTests
         string dir = NewModel(Frames);
         string[] roots = null, advanceTemplates = null, sections = null;
         XMLDataSource source = null;
+        bool dstvShown = true;
+        eDstvDisplayContent dstvDisplay = 0;
         Design(dir, List("D1 list"), f =>
         {
             TreeView tree = Tree(f);
@@ -127,8 +129,15 @@ public class DesignerTests
             tree.SelectedNode = Level(tree.Nodes[0], 3).First(n => n.Text == "Parts list");
             source = Designer(f).Report.DataSource;
             sections = Designer(f).Report.Sections.Cast<Section>().Select(x => x.Name).ToArray();
+            // From a DSTV template up to its report type: the template list shows instead.
+            tree.SelectedNode = Level(tree.Nodes[0], 3).First(n => n.Text == "DStV list");
+            tree.SelectedNode = tree.SelectedNode.Parent;
+            dstvShown = FormDriver.Field<frmDstvControl>(f, "frmDstvControl").Visible;
+            dstvDisplay = FormDriver.Field<frmDstvControl>(f, "frmDstvControl").CurrentDisplay;
             f.Close();
         });
+        Assert.False(dstvShown);
+        Assert.Equal(eDstvDisplayContent.kDstvTemplateSettings, dstvDisplay);
         Assert.Equal(new[] { "Standard templates", "User templates", "Project templates" }, roots);
         Assert.Equal(new[] { "Structured list", "Parts list", "DStV list" }, advanceTemplates);
         Assert.Equal(new[] { "PageHeader", "Detail", "ReportFooter", "PageFooter" }, sections);
@@ -179,6 +188,24 @@ public class DesignerTests
     }
 
     [Fact]
+    public void RightClickMenuOpensAtTheCursorWhereverTheFormIs()
+    {
+        string dir = NewModel(Frames);
+        System.Drawing.Point menuAt = default, cursor = new System.Drawing.Point(300, 200);
+        Design(dir, List("Menu list"), f =>
+        {
+            f.Location = new System.Drawing.Point(100, 80);
+            Cursor.Position = cursor;
+            typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(Designer(f), new object[] { new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0) });
+            menuAt = FormDriver.Field<ContextMenuStrip>(f, "cntxtMenu").Bounds.Location;
+            FormDriver.Field<ContextMenuStrip>(f, "cntxtMenu").Close();
+            f.Close();
+        });
+        Assert.Equal(cursor, menuAt);
+    }
+
+    [Fact]
     public void FieldContentAndSortingEditTheSelectedFieldAndSection()
     {
         string dir = NewModel(Frames);
@@ -209,6 +236,22 @@ public class DesignerTests
         Assert.Equal("_ Material _", field.Attributes["Text"].Value);
         Assert.Equal("IQuantity", sort.Attributes["key"].Value);
         Assert.Equal("up", sort.Attributes["dir"].Value);
+    }
+
+    [Fact]
+    public void ReadOnlyFieldContentStaysLockedWhileTheUserFilters()
+    {
+        var field = new Autodesk.AdvanceSteel.ReportControls.TextBox();
+        new Section(SectionType.PageHeader).Controls.Add(field);
+        bool editable = true;
+        FormDriver.When<frmFieldContent>(d =>
+        {
+            FormDriver.Field<TextBox>(d, "txtFilter").Text = "user text";
+            editable = FormDriver.Field<Button>(d, "btnOK").Enabled || FormDriver.Field<Control>(d, "txtStringEdit1").Enabled;
+            d.Close();
+        });
+        new frmFieldContent(new ARControlWrapper(field), true).ShowDialog();
+        Assert.False(editable);
     }
 
     [Fact]
@@ -385,13 +428,19 @@ public class DesignerTests
     public void UseOnAReportTypeListPacksTheSelectedTemplateOfItsStore()
     {
         string dir = NewModel(Frames);
+        bool usableWithoutRow = true;
         int commCode = Design(dir, List("Packed list"), f =>
         {
             TreeView tree = Tree(f);
             tree.SelectedNode = Level(tree.Nodes[0], 2).First(n => n.Text == "Assembly list");
-            FormDriver.Field<ListView>(f, "listTemplates").Items[0].Selected = true;
+            ListViewItem row = FormDriver.Field<ListView>(f, "listTemplates").Items[0];
+            row.Selected = true;
+            row.Selected = false;
+            usableWithoutRow = FormDriver.Field<Button>(f, "btnUse").Enabled;
+            row.Selected = true;
             FormDriver.Field<Button>(f, "btnUse").PerformClick();
         });
+        Assert.False(usableWithoutRow);
         Assert.Equal(2 * 16 + (int)eReportLocation.kAdvance, commCode);
     }
 

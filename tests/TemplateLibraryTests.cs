@@ -76,9 +76,11 @@ public class TemplateLibraryTests
     {
         string dir = NewModel(Frames);
         int key = List("Round trip list");
+        SaveTemplate("Other root list", "<Layout />");
         string file = Path.Combine(dir, "templates.xml");
         string[] imported = null;
-        ExportWhenShown(file, "Round trip list");
+        // A template whose definition has no layout element is left out; the others are written.
+        ExportWhenShown(file, "Round trip list", "Other root list");
         Design(dir, key, f =>
         {
             Click(f, "exportToolStripMenuItem");
@@ -93,6 +95,25 @@ public class TemplateLibraryTests
         Assert.Contains("Round trip list", imported);
         int back = BomDbAccess.templateNameExists(eReportLocation.kUser, "Round trip list");
         Assert.Equal("IQuantity", Stored(back).SelectSingleNode("//Control[@Name='txt1']/@DataField").Value);
+    }
+
+    [Fact]
+    public void ImportOfAFileWithTwinNamesGivesEachListedTemplateItsOwnDefinition()
+    {
+        string dir = NewModel(Frames);
+        string file = Path.Combine(dir, "twins.xml");
+        string Entry(string name, string field) => "<Template name=\"" + name + "\" type=\"1\" typeName=\"Twin lists\" Category=\"1\">"
+            + Layout((int)eTemplateType.kNormal, 1, "DETAIL", field) + "</Template>";
+        File.WriteAllText(file, "<Export Type=\"Autodesk\"><Templates>" + Entry("Twin", "IName") + Entry("Twin", "IWeight") + Entry("After twin", "IQuantity") + "</Templates></Export>");
+        Design(dir, List("Twin host"), f =>
+        {
+            FormDriver.ChooseFile(file);
+            FormDriver.When<frmImportTemplates>(d => FormDriver.Field<Button>(d, "btnOk").PerformClick());
+            Click(f, "importToolStripMenuItem");
+            f.Close();
+        });
+        string Field(string name) => Stored(BomDbAccess.templateNameExists(eReportLocation.kUser, name)).SelectSingleNode("//Control/@DataField").Value;
+        Assert.Equal(new[] { "IName", "IQuantity" }, new[] { Field("Twin"), Field("After twin") });
     }
 
     [Fact]

@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Autodesk.AdvanceSteel.ASSettings;
 using Autodesk.AdvanceSteel.AstBomReport;
@@ -68,13 +70,22 @@ public class ViewerTests
     {
         string saved = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".rdf");
         string[] shown = null;
+        string error = null;
+        bool keptOpen = false;
         AsAccess access = CreateInViewer("Viewer J3", viewer =>
         {
             shown = Lines(viewer.GetReportDoc);
+            // A first save fails (a folder holds the name): the error is shown and the report stays.
+            Directory.CreateDirectory(saved + "-taken.rdf");
+            FormDriver.Answer(DialogResult.Yes, _ => { FormDriver.ChooseFile(saved + "-taken"); FormDriver.Answer(DialogResult.OK, text => error = text); });
+            viewer.Close();
+            keptOpen = viewer.Visible;
             FormDriver.Answer(DialogResult.Yes);
             FormDriver.ChooseFile(saved);
             viewer.Close();
         });
+        Assert.NotNull(error);
+        Assert.True(keptOpen);
         Assert.Equal(Rows, shown);
         Assert.Equal(saved, access.SavedFilePath);
         var document = new SectionDocument("reopened");
@@ -127,14 +138,17 @@ public class ViewerTests
         Assert.True(canExport);
     }
 
-    /// <summary>Exports the viewer's report in the format chosen at the combo's index; the grid's object may be changed first.</summary>
+    /// <summary>Exports the viewer's report in the format chosen at the combo's index (no path: the save prompt is cancelled); the grid's object may be changed first.</summary>
     static void Export(frmViewerForm viewer, int format, string path, Action<object> options = null)
     {
         FormDriver.When<frmExport>(dialog =>
         {
             FormDriver.Field<ComboBox>(dialog, "cboExportFormat").SelectedIndex = format;
             options?.Invoke(FormDriver.Field<PropertyGrid>(dialog, "pgOptions").SelectedObject);
-            FormDriver.ChooseFile(path);
+            if (path == null)
+                FormDriver.When(f => f.GetType().Name == "DialogForm", f => f.Close());
+            else
+                FormDriver.ChooseFile(path);
             FormDriver.Field<Button>(dialog, "btnOK").PerformClick();
         });
         Click(viewer, "toolStripExport");
@@ -171,6 +185,22 @@ public class ViewerTests
         Assert.Equal("II*", start("r.tiff", 3));
         Assert.Contains("(IPE200) Tj", File.ReadAllText(Path.Combine(dir, "r.pdf")));
         Assert.Contains("IPE200\\tab 3\\par", File.ReadAllText(Path.Combine(dir, "r.rtf")));
+    }
+
+    [Fact]
+    public void CancelledExcelExportLeavesTheNumberFormatAsItWas()
+    {
+        string report = SavedReport("Viewer xls cancelled");
+        CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+        string separator = null;
+        Preview(report, viewer =>
+        {
+            Export(viewer, 3, null);
+            separator = Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+        });
+        Thread.CurrentThread.CurrentCulture = culture;
+        Assert.Equal(".", separator);
     }
 
     [Fact]
