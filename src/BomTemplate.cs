@@ -875,12 +875,18 @@ namespace Autodesk.AdvanceSteel.AstBomReport
                         {
                             // The export runs with the number format held in
                             // BomUtils.m_OriginalNumberFormat. The copy taken here is set back as
-                            // the thread culture afterwards.
+                            // the thread culture afterwards, however the export ends.
                             CultureInfo currCulture = (CultureInfo)Thread.CurrentThread.CurrentCulture.Clone();
 
                             Thread.CurrentThread.CurrentCulture.NumberFormat = BomUtils.m_OriginalNumberFormat;
-                            xlsExport.Export(rpt.Document, fullFilePath);
-                            Thread.CurrentThread.CurrentCulture = currCulture;
+                            try
+                            {
+                                xlsExport.Export(rpt.Document, fullFilePath);
+                            }
+                            finally
+                            {
+                                Thread.CurrentThread.CurrentCulture = currCulture;
+                            }
                         }
 
                         // The confirmation appears only in interactive runs.

@@ -111,6 +111,27 @@ public class ReportJobTests
     }
 
     [Fact]
+    public void FailedExcelExportLeavesTheNumberFormatAsItWas()
+    {
+        string dir = NewModel(Frames);
+        Directory.Delete(Path.Combine(dir, "Model", "BOM"));
+        var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+        System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        string separator;
+        try
+        {
+            FormDriver.Answer(System.Windows.Forms.DialogResult.OK);
+            Create(dir, PartsList("Excel failed"), (int)eOperation.kExcel);
+            separator = System.Threading.Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+        }
+        finally
+        {
+            System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+        }
+        Assert.Equal(".", separator);
+    }
+
+    [Fact]
     public void GroupHeadersAndFootersFrameEachMainPartWithItsSum()
     {
         string dir = NewModel(Frames);
