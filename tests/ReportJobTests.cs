@@ -1,5 +1,7 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Autodesk.AdvanceSteel.AstBomReport;
 using Autodesk.AdvanceSteel.ReportControls;
 using DSCROOTSCOMLib;
@@ -115,18 +117,18 @@ public class ReportJobTests
     {
         string dir = NewModel(Frames);
         Directory.Delete(Path.Combine(dir, "Model", "BOM"));
-        var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
-        System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        var culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
         string separator;
         try
         {
             FormDriver.Answer(System.Windows.Forms.DialogResult.OK);
             Create(dir, PartsList("Excel failed"), (int)eOperation.kExcel);
-            separator = System.Threading.Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+            separator = Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator;
         }
         finally
         {
-            System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            Thread.CurrentThread.CurrentCulture = culture;
         }
         Assert.Equal(".", separator);
     }
